@@ -1,0 +1,42 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.DirectoryServices;
+using System.DirectoryServices.ActiveDirectory;
+using System.Security.Cryptography;
+
+namespace Password_Reset
+{
+    public partial class _default : System.Web.UI.Page
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+        }
+        // get the hashed email stored in the local user's description
+        public static string getUserEmail(string userName)
+        {
+            string email = "";
+
+            DirectoryEntry localMachine = new DirectoryEntry("WinNT://" + Environment.MachineName + ",Computer");
+            DirectoryEntry foundUser = localMachine.Children.Find(userName, "User");
+            if (foundUser != null)
+            {
+                email = Encryption.HashPassword(foundUser.Properties["Description"].Value.ToString());
+            }
+            else
+            {
+                email = "Error";
+            }
+
+            return email;
+        }
+
+        // decrypt the token to get its expiry time
+        public static string getTTL(string expTime)
+        {
+            string expiryTime = Encryption.DecryptData(expTime);
+            return expiryTime;
+        }
+    }
+}

@@ -1,0 +1,42 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.DirectoryServices.ActiveDirectory;
+using System.DirectoryServices;
+
+namespace Password_Reset
+{
+    public partial class password_reset : System.Web.UI.Page
+    {
+        protected void Page_Load(object sender, EventArgs e)
+        {
+        }
+
+        // change the password of the local machine's user account
+        public bool changeUserPassword(string user, string password)
+        {
+            // attempt to change password
+            DirectoryEntry localMachine = new DirectoryEntry("WinNT://" + Environment.MachineName + ",Computer");
+
+            try
+            {
+                DirectoryEntry user2 = localMachine.Children.Find(user, "User");
+                if (user2 != null)
+                {
+                    user2.Invoke("SetPassword", new object[] { password });
+                    return true;
+                }
+                else
+                {
+                    return false;
+                }
+                
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+    }
+}
