@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
-using Telrelor.Scada.Handler;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -90,11 +89,11 @@ namespace Telrelor.Scada.Channels
         private static extern int Set_Channel_String([MarshalAs(UnmanagedType.LPStr)] string server, [MarshalAs(UnmanagedType.LPStr)] string channel, [MarshalAs(UnmanagedType.LPWStr)] string desc);
         
         /// <summary>
-        /// The builder is created with its default capacity, and GetDir writes into it.
+        /// The builder is created with room for a path (260), and GetDir writes into it.
         /// </summary>
         public static string GetChannelDir(string server, string directory)
         {
-            StringBuilder ret = new StringBuilder();
+            StringBuilder ret = new StringBuilder(260);
             GetDir(server, directory, ret);
             return ret.ToString();
         }

@@ -26,8 +26,8 @@ namespace Telrelor.Scada.Replays.DataExport
             settings.Source.UseStartDate = Convert.ToBoolean(config.start_on);
             settings.Source.UseStopDate = Convert.ToBoolean(config.stop_on);
             settings.Legacy.AppendOn = config.append_on;
-            settings.Source.FromDate = config.start_time.TimeetToDateTime();
-            settings.Source.ToDate = config.stop_time.TimeetToDateTime();
+            settings.Source.FromDate = TimeetToDateTime(config.start_time);
+            settings.Source.ToDate = TimeetToDateTime(config.stop_time);
             // Every slot of rep_chan becomes a ChannelRange, empty ones included. A record built
             // by toConfigStruct always has 16 slots, so reading it back gives 16 ranges, and
             // unused slots come back with an empty prefix and From = To = 0.
@@ -126,8 +126,8 @@ namespace Telrelor.Scada.Replays.DataExport
             config.chanlist = settings.Source.ChannelListSource.toArrayOfBytes(256);
             // Convert.ToInt32 throws OverflowException when the converted date does not fit in an
             // int.
-            config.start_time = Convert.ToInt32(settings.Source.FromDate.DateTimeToTimeet());
-            config.stop_time = Convert.ToInt32(settings.Source.ToDate.DateTimeToTimeet());
+            config.start_time = Convert.ToInt32(DateTimeToTimeet(settings.Source.FromDate));
+            config.stop_time = Convert.ToInt32(DateTimeToTimeet(settings.Source.ToDate));
             config.start_on = Convert.ToByte(settings.Source.UseStartDate);
             config.stop_on = Convert.ToByte(settings.Source.UseStopDate);
             config.append_on = settings.Legacy.AppendOn;
