@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.DirectoryServices;
-using System.DirectoryServices.ActiveDirectory;
 using System.Security.Cryptography;
 
 namespace Password_Reset

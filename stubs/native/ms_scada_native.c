@@ -1,0 +1,547 @@
+/* Stand-in for the SCADA product's ms_scada_native.dll: a plain store over $SCADA_HOME
+ * (store.h). Getters return the settings or what a setter stored; nothing is canned. */
+#define _GNU_SOURCE
+#include "store.h"
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+#include <time.h>
+#include <dirent.h>
+#include <sys/stat.h>
+
+/* ---- product, folders, asset terms, loggers ---- */
+
+const char *Get_Replication_Product_Root(const char *server)
+{
+    const char *root = setting("ProductRoot");
+    if (!root) return NULL;
+    return root[0] == '/' ? root : home_path(root);
+}
+
+const char *Get_Replication_Product_Name(void) { return setting("ProductName"); }
+const char *Orc_Get_Product_Name(void) { return setting("ProductName"); }
+int32_t Is_Replication_ProductInstalled(void) { return kv_int("product", "ReplicationInstalled", 0) ? 0 : 1; }
+int32_t Is_WebHMI_ProductInstalled(void) { return kv_int("product", "WebHMIInstalled", 0) ? 0 : 1; }
+int32_t Get_WebHMI_Max_Users(void) { return kv_int("product", "WebHMIMaxUsers", 0); }
+
+static int count_settings(const char *prefix)
+{
+    char key[64];
+    int n = 0;
+    for (;;) {
+        snprintf(key, sizeof key, "%s%d", prefix, n + 1);
+        if (!setting(key)) return n;
+        n++;
+    }
+}
+
+static const char *numbered(const char *prefix, int n)
+{
+    char key[64];
+    snprintf(key, sizeof key, "%s%d", prefix, n);
+    return setting(key);
+}
+
+int32_t Get_Replication_Number_Asset_Terms(const char *server) { return count_settings("AssetTerm"); }
+const char *Get_Replication_Asset_Term(const char *server, int32_t n) { return numbered("AssetTerm", n); }
+int32_t Get_Replication_Number_Loggers(const char *server) { return count_settings("Logger"); }
+const char *Get_Replication_Logger_Dir(const char *server, int32_t n) { return numbered("Logger", n); }
+
+const char *Get_Country_Code(const char *country)
+{
+    char key[512];
+    snprintf(key, sizeof key, "CountryCode.%s", country ? country : "");
+    return setting(key);
+}
+
+/* A named product folder: the setting Dir.<name>, relative to SCADA_HOME unless absolute. */
+int32_t GetDir(const char *server, const char *name, char *out)
+{
+    char key[512];
+    snprintf(key, sizeof key, "Dir.%s", name ? name : "");
+    const char *dir = setting(key);
+    if (!dir) { if (out) out[0] = 0; return 0; }
+    if (dir[0] != '/') dir = home_path(dir);
+    strcpy(out, dir);
+    return 1;
+}
+
+/* The sub-folders of a folder as "a;b;c;", and their number. */
+int32_t Get_Directories(const char *root, char *out)
+{
+    DIR *d = opendir(norm_path(root));
+    int n = 0;
+    out[0] = 0;
+    if (!d) return 0;
+    for (struct dirent *e; (e = readdir(d));) {
+        if (e->d_name[0] == '.') continue;
+        char path[4096];
+        struct stat st;
+        snprintf(path, sizeof path, "%s/%s", norm_path(root), e->d_name);
+        if (stat(path, &st) || !S_ISDIR(st.st_mode)) continue;
+        strcat(out, e->d_name);
+        strcat(out, ";");
+        n++;
+    }
+    closedir(d);
+    return n;
+}
+
+/* ---- logger header, template and status, per folder ---- */
+
+static void now_systemtime(SYSTEMTIME *st)
+{
+    time_t t = time(NULL);
+    struct tm tm;
+    gmtime_r(&t, &tm);
+    *st = (SYSTEMTIME){ tm.tm_year + 1900, tm.tm_mon + 1, tm.tm_wday, tm.tm_mday, tm.tm_hour, tm.tm_min, tm.tm_sec, 0 };
+}
+
+static void read_systemtime(const char *text, SYSTEMTIME *st)
+{
+    unsigned y = 0, mo = 0, d = 0, h = 0, mi = 0, s = 0;
+    if (text) sscanf(text, "%u-%u-%u %u:%u:%u", &y, &mo, &d, &h, &mi, &s);
+    *st = (SYSTEMTIME){ y, mo, 0, d, h, mi, s, 0 };
+}
+
+static const char *write_systemtime(const SYSTEMTIME *st)
+{
+    char buf[64];
+    snprintf(buf, sizeof buf, "%04u-%02u-%02u %02u:%02u:%02u", st->wYear, st->wMonth, st->wDay, st->wHour, st->wMinute, st->wSecond);
+    return keep(buf);
+}
+
+BOOL32 Get_Replication_Logger_Header(const char *server, const char *dir, const char *db, int32_t *status, SYSTEMTIME *last, uint8_t *text, uint32_t size)
+{
+    const char *header = kv_get("header", norm_path(dir));
+    if (!header) return 0;
+    if (status) *status = kv_int("loggerstatus", norm_path(dir), 0);
+    if (last) read_systemtime(kv_get("headertime", norm_path(dir)), last);
+    copy_str((char *)text, header, size);
+    return 1;
+}
+
+BOOL32 Set_Replication_Logger_Header(const char *server, const char *dir, const char *db, const char16 *text)
+{
+    SYSTEMTIME st;
+    if (!make_dirs(dir)) return 0;
+    now_systemtime(&st);
+    kv_set("header", norm_path(dir), u16_to_utf8(text));
+    kv_set("headertime", norm_path(dir), write_systemtime(&st));
+    return 1;
+}
+
+/* The template text comes from the file named by the setting HeaderTemplate. */
+BOOL32 Get_Replication_Logger_Header_Template(const char *server, const char *dir, const char *db, char16 *out, uint32_t *size)
+{
+    const char *name = setting("HeaderTemplate");
+    if (!name) return 0;
+    FILE *f = fopen(name[0] == '/' ? name : home_path(name), "rb");
+    if (!f) return 0;
+    char text[8192];
+    size_t n = fread(text, 1, sizeof text - 1, f);
+    fclose(f);
+    text[n] = 0;
+    static char16 wide[8192];
+    utf8_to_u16(text, wide, 8192);
+    if (!out) { *size = (uint32_t)u16_len(wide); return 1; }
+    size_t len = u16_len(wide);
+    if (len > *size) len = *size;
+    memcpy(out, wide, len * 2);
+    out[len] = 0;
+    *size = (uint32_t)len;
+    return 1;
+}
+
+BOOL32 Get_Replication_Logger_Status(const char *server, const char *dir, const char *db, BOOL32 *status)
+{
+    *status = kv_int("loggerstatus", norm_path(dir), 0);
+    return 1;
+}
+
+BOOL32 Set_Replication_Logger_Status(const char *server, const char *dir, const char *db, BOOL32 status)
+{
+    kv_set_int("loggerstatus", norm_path(dir), status != 0);
+    return 1;
+}
+
+int32_t Get_Number_Of_Loggers(const char *host) { return Get_Replication_Number_Loggers(host); }
+
+int32_t Get_Logger_Status(const char *host, const char *logger) { return kv_int("loggerdisabled", logger, 0) ? 0 : 1; }
+
+int32_t Disable_Logger(const char *server, const char *logger)
+{
+    kv_set_int("loggerdisabled", logger, 1);
+    return 1;
+}
+
+/* ---- subscriber logger keys: "key" section, value "folder|expires|expiry time|number" ---- */
+
+typedef struct { char dir[4096]; int expires; SYSTEMTIME expiry; int number; } key_info;
+
+static int read_key(const char *name, key_info *k)
+{
+    const char *v = name ? kv_get("key", name) : NULL;
+    if (!v) return 0;
+    char buf[4200];
+    copy_str(buf, v, sizeof buf);
+    char *p1 = strchr(buf, '|'), *p2 = p1 ? strchr(p1 + 1, '|') : NULL, *p3 = p2 ? strchr(p2 + 1, '|') : NULL;
+    if (!p3) return 0;
+    *p1 = *p2 = *p3 = 0;
+    copy_str(k->dir, buf, sizeof k->dir);
+    k->expires = atoi(p1 + 1);
+    read_systemtime(p2 + 1, &k->expiry);
+    k->number = atoi(p3 + 1);
+    return 1;
+}
+
+static void write_key(const char *name, const key_info *k)
+{
+    char buf[4200];
+    snprintf(buf, sizeof buf, "%s|%d|%s|%d", k->dir, k->expires, write_systemtime(&k->expiry), k->number);
+    kv_set("key", name, buf);
+}
+
+static int key_expired(const key_info *k)
+{
+    SYSTEMTIME now;
+    if (!k->expires) return 0;
+    now_systemtime(&now);
+    return strcmp(write_systemtime(&k->expiry), write_systemtime(&now)) <= 0;
+}
+
+/* A folder with a trailing separator matches the keys of every folder below it. */
+static int key_in(const key_info *k, const char *dir)
+{
+    const char *want = norm_path(dir);
+    size_t n = strlen(want);
+    char last = dir && *dir ? dir[strlen(dir) - 1] : 0;
+    if (last == '\\' || last == '/')
+        return strncmp(k->dir, want, n) == 0 && k->dir[n] == '/';
+    return strcmp(k->dir, want) == 0;
+}
+
+const char *Create_Subscriber_Logger_Key(const char *server, const char *dir, const char *db, BOOL32 expiry, SYSTEMTIME *date)
+{
+    key_info k = { 0 };
+    char name[64], file[4200];
+    k.number = kv_int("counter", "key", 0) + 1;
+    kv_set_int("counter", "key", k.number);
+    copy_str(k.dir, norm_path(dir), sizeof k.dir);
+    k.expires = expiry != 0;
+    if (k.expires && date) k.expiry = *date;
+    snprintf(name, sizeof name, "KEY%06d", k.number);
+    snprintf(file, sizeof file, "%s/%s.krl", k.dir, name);
+    FILE *f = fopen(file, "w");
+    if (!f) return NULL;
+    fprintf(f, "Key=%s\r\nFolder=%s\r\nExpiry=%s\r\n", name, dir, k.expires ? write_systemtime(&k.expiry) : "");
+    fclose(f);
+    write_key(name, &k);
+    return keep(name);
+}
+
+typedef struct { const char *dir, *previous; int passed; char found[64]; } key_walk;
+
+static void next_key(const char *name, const char *value, void *arg)
+{
+    key_walk *w = arg;
+    key_info k;
+    if (w->found[0] || !read_key(name, &k) || !key_in(&k, w->dir)) return;
+    if (w->passed) copy_str(w->found, name, sizeof w->found);
+    else if (!strcmp(name, w->previous)) w->passed = 1;
+}
+
+const char *Get_Next_Subscriber_Logger_Key(const char *server, const char *dir, const char *db, const char *previous, int32_t *expire, SYSTEMTIME *expiry, int32_t *status)
+{
+    key_walk w = { dir, previous ? previous : "", !previous || !*previous, "" };
+    key_info k;
+    kv_each("key", next_key, &w);
+    if (!w.found[0] || !read_key(w.found, &k)) return NULL;
+    if (expire) *expire = k.expires;
+    if (expiry && k.expires) *expiry = k.expiry;
+    if (status) *status = !key_expired(&k);
+    return keep(w.found);
+}
+
+const char *Get_Subscriber_Logger_Key(const char *server, const char *dir, const char *db, int32_t *status)
+{
+    int32_t expire;
+    SYSTEMTIME st;
+    return Get_Next_Subscriber_Logger_Key(server, dir, db, "", &expire, &st, status);
+}
+
+BOOL32 Extend_Subscriber_Logger_Key(const char *server, const char *name, SYSTEMTIME *date)
+{
+    key_info k;
+    if (!read_key(name, &k) || !date) return 0;
+    k.expires = 1;
+    k.expiry = *date;
+    write_key(name, &k);
+    return 1;
+}
+
+/* 1 deleted, 0 the key's job is still running (its folder's logger started and the key valid),
+ * -1 no such key. */
+int32_t Delete_Subscriber_Logger_Key(const char *server, const char *name)
+{
+    key_info k;
+    if (!read_key(name, &k)) return -1;
+    if (kv_int("loggerstatus", k.dir, 0) && !key_expired(&k)) return 0;
+    kv_del("key", name);
+    return 1;
+}
+
+int32_t Get_Logger_Number(const char *server, const char *name)
+{
+    key_info k;
+    return read_key(name, &k) ? k.number : -1;
+}
+
+/* ---- position and user limit, per folder ---- */
+
+BOOL32 Get_Replication_Position(const char *server, const char *dir, const char *db, float *lat, float *lon)
+{
+    const char *v = kv_get("position", norm_path(dir));
+    if (!v) return 0;
+    sscanf(v, "%f|%f", lat, lon);
+    return 1;
+}
+
+BOOL32 Get_Replication_Position_With_Boundary(const char *server, const char *dir, const char *db, float *lat, float *lon, float *blat, float *blon)
+{
+    const char *v = kv_get("boundary", norm_path(dir));
+    if (v) sscanf(v, "%f|%f", blat, blon);
+    return Get_Replication_Position(server, dir, db, lat, lon);
+}
+
+BOOL32 Set_Replication_Position(const char *server, const char *dir, const char *db, float lat, float lon)
+{
+    char buf[64];
+    snprintf(buf, sizeof buf, "%.6f|%.6f", lat, lon);
+    kv_set("position", norm_path(dir), buf);
+    return 1;
+}
+
+int32_t Get_Replication_UserLimit(const char *server, const char *dir, const char *db) { return kv_int("userlimit", norm_path(dir), -1); }
+
+BOOL32 Set_Replication_UserLimit(const char *server, const char *dir, const char *db, int32_t limit)
+{
+    kv_set_int("userlimit", norm_path(dir), limit);
+    return 1;
+}
+
+/* ---- host settings ---- */
+
+static BOOL32 get_text(const char *section, const char *key, char *out, uint32_t *size)
+{
+    const char *v = kv_get(section, key);
+    copy_str(out, v ? v : "", *size + 1);
+    *size = (uint32_t)strlen(out);
+    return 1;
+}
+
+static BOOL32 set_text(const char *section, const char *key, const char *value) { kv_set(section, key, value); return 1; }
+
+static BOOL32 get_ints(const char *section, const char *key, int32_t *a, int32_t *b, int32_t *c, int32_t *d)
+{
+    const char *v = kv_get(section, key);
+    *a = *b = *c = *d = 0;
+    if (v) sscanf(v, "%d|%d|%d|%d", a, b, c, d);
+    return 1;
+}
+
+static BOOL32 set_ints(const char *section, const char *key, int32_t a, int32_t b, int32_t c, int32_t d)
+{
+    char buf[64];
+    snprintf(buf, sizeof buf, "%d|%d|%d|%d", a, b, c, d);
+    kv_set(section, key, buf);
+    return 1;
+}
+
+static BOOL32 get_int(const char *section, const char *key, int32_t *out) { *out = kv_int(section, key, 0); return 1; }
+static BOOL32 set_int(const char *section, const char *key, int32_t value) { kv_set_int(section, key, value); return 1; }
+
+BOOL32 Host_Get_ChannelControlPasswordTimeout(uint32_t *t) { return get_int("host", "ChannelControlPasswordTimeout", (int32_t *)t); }
+BOOL32 Host_Set_ChannelControlPasswordTimeout(uint32_t t) { return set_int("host", "ChannelControlPasswordTimeout", (int32_t)t); }
+BOOL32 Host_Get_EmailServerAddress(char *out, uint32_t *size) { return get_text("host", "EmailServerAddress", out, size); }
+BOOL32 Host_Set_EmailServerAddress(const char *v) { return set_text("host", "EmailServerAddress", v); }
+BOOL32 Host_Get_CompanyName(char *out, uint32_t *size) { return get_text("host", "CompanyName", out, size); }
+BOOL32 Host_Set_CompanyName(const char *v) { return set_text("host", "CompanyName", v); }
+BOOL32 Host_Get_ServerURL(char *out, uint32_t *size) { return get_text("host", "ServerURL", out, size); }
+BOOL32 Host_Set_ServerURL(const char *v) { return set_text("host", "ServerURL", v); }
+BOOL32 Host_Get_WebHMIDir(char *out, uint32_t *size) { return get_text("host", "WebHMIDir", out, size); }
+BOOL32 Host_Set_WebHMIDir(const char *v) { return set_text("host", "WebHMIDir", v); }
+BOOL32 Host_Get_BccEmails(char *out, uint32_t *size) { return get_text("host", "BccEmails", out, size); }
+BOOL32 Host_Set_BccEmails(const char *v) { return set_text("host", "BccEmails", v); }
+BOOL32 Host_Get_CompanyLogoDirectory(char *out, uint32_t *size) { return get_text("host", "CompanyLogoDirectory", out, size); }
+BOOL32 Host_Set_CompanyLogoDirectory(const char *v) { return set_text("host", "CompanyLogoDirectory", v); }
+BOOL32 Host_Get_UserExpiryDetails(int32_t *w, int32_t *e, int32_t *wc, int32_t *ec) { return get_ints("host", "UserExpiryDetails", w, e, wc, ec); }
+BOOL32 Host_Set_UserExpiryDetails(int32_t w, int32_t e, int32_t wc, int32_t ec) { return set_ints("host", "UserExpiryDetails", w, e, wc, ec); }
+BOOL32 Host_Get_KeyExpiryDetails(int32_t *w, int32_t *e, int32_t *wc, int32_t *ec) { return get_ints("host", "KeyExpiryDetails", w, e, wc, ec); }
+BOOL32 Host_Set_KeyExpiryDetails(int32_t w, int32_t e, int32_t wc, int32_t ec) { return set_ints("host", "KeyExpiryDetails", w, e, wc, ec); }
+BOOL32 Host_Get_CompanyPrivateChatColour(int32_t *c) { return get_int("host", "CompanyPrivateChatColour", c); }
+BOOL32 Host_Set_CompanyPrivateChatColour(int32_t c) { return set_int("host", "CompanyPrivateChatColour", c); }
+BOOL32 Host_Get_CompanyPublicChatColour(int32_t *c) { return get_int("host", "CompanyPublicChatColour", c); }
+BOOL32 Host_Set_CompanyPublicChatColour(int32_t c) { return set_int("host", "CompanyPublicChatColour", c); }
+
+BOOL32 Host_Get_EmailServerSettings(uint8_t *encryption, uint16_t *port, BOOL32 *authenticate, char *user, uint32_t *userSize, char *password, uint32_t *passwordSize)
+{
+    int32_t e, p, a, unused;
+    get_ints("host", "EmailServerSettings", &e, &p, &a, &unused);
+    *encryption = (uint8_t)e; *port = (uint16_t)p; *authenticate = a;
+    get_text("host", "EmailServerUser", user, userSize);
+    return get_text("host", "EmailServerPassword", password, passwordSize);
+}
+
+BOOL32 Host_Set_EmailServerSettings(uint8_t encryption, uint16_t port, BOOL32 authenticate, const char *user, const char *password)
+{
+    set_ints("host", "EmailServerSettings", encryption, port, authenticate, 0);
+    set_text("host", "EmailServerUser", user);
+    return set_text("host", "EmailServerPassword", password);
+}
+
+/* ---- customer settings, keyed by the customer's folder ---- */
+
+BOOL32 Customer_Get_CompanyName(const char *c, char *out, uint32_t *size) { return get_text("customer.CompanyName", norm_path(c), out, size); }
+BOOL32 Customer_Set_CompanyName(const char *c, const char *v) { return set_text("customer.CompanyName", norm_path(c), v); }
+BOOL32 Customer_Get_CompanyLogoDirectory(const char *c, char *out, uint32_t *size) { return get_text("customer.CompanyLogoDirectory", norm_path(c), out, size); }
+BOOL32 Customer_Set_CompanyLogoDirectory(const char *c, const char *v) { return set_text("customer.CompanyLogoDirectory", norm_path(c), v); }
+BOOL32 Customer_Get_CompanyPrivateChatColour(const char *c, int32_t *v) { return get_int("customer.PrivateChatColour", norm_path(c), v); }
+BOOL32 Customer_Set_CompanyPrivateChatColour(const char *c, int32_t v) { return set_int("customer.PrivateChatColour", norm_path(c), v); }
+BOOL32 Customer_Get_CompanyPublicChatColour(const char *c, int32_t *v) { return get_int("customer.PublicChatColour", norm_path(c), v); }
+BOOL32 Customer_Set_CompanyPublicChatColour(const char *c, int32_t v) { return set_int("customer.PublicChatColour", norm_path(c), v); }
+
+/* ---- site notification settings, keyed by the site's folder ---- */
+
+BOOL32 Site_Notification_Get_UnManned(const char *site) { return kv_int("site.UnManned", norm_path(site), 0); }
+BOOL32 Site_Notification_Set_UnManned(const char *site, BOOL32 v) { return set_int("site.UnManned", norm_path(site), v != 0); }
+uint32_t Site_Notification_Get_Timeout(const char *site) { return (uint32_t)kv_int("site.Timeout", norm_path(site), 0); }
+BOOL32 Site_Notification_Set_Timeout(const char *site, uint32_t v) { return set_int("site.Timeout", norm_path(site), (int32_t)v); }
+
+BOOL32 Site_Notification_Get_User_List(const char *site, char16 *list, uint32_t *size, char16 *error, uint32_t errorSize)
+{
+    const char *v = kv_get("site.UserList", norm_path(site));
+    utf8_to_u16(v ? v : "", list, *size + 1);
+    *size = (uint32_t)u16_len(list);
+    return 1;
+}
+
+BOOL32 Site_Notification_Set_User_List(const char *site, const char16 *list, char16 *error, uint32_t errorSize)
+{
+    return set_text("site.UserList", norm_path(site), u16_to_utf8(list));
+}
+
+/* ---- per-user flags ---- */
+
+BOOL32 User_Is_Host_User(const char *user) { return kv_int("user.Host", user, 0); }
+BOOL32 User_Is_Customer_User(const char *user) { return kv_int("user.Customer", user, 0); }
+BOOL32 User_Get_Chat_Allowed(const char *user) { return kv_int("user.ChatAllowed", user, 0); }
+
+BOOL32 User_Set_As_Host_User(const char *user)
+{
+    kv_set_int("user.Customer", user, 0);
+    return set_int("user.Host", user, 1);
+}
+
+/* ---- login list: "login" section, value "company|logged in|login time|logged out|logout time" ---- */
+
+typedef struct {
+    char16 szUser[33], szUserDesc[257], szCompany[101];
+    BOOL32 bLoggedIn; time_et login_time; BOOL32 bLoggedOut; time_et logout_time;
+} USER_LOGIN_LIST_ENTRY;
+
+int32_t User_Login_List_Get_Max_Size(void) { return kv_int("product", "LoginListMaxSize", 100); }
+
+BOOL32 User_Login_List_Register_Login(const char16 *user, const char16 *company, char16 *error, uint32_t errorSize)
+{
+    char buf[1024];
+    snprintf(buf, sizeof buf, "%s|1|%ld|0|0", u16_to_utf8(company), (long)time(NULL));
+    kv_set("login", u16_to_utf8(user), buf);
+    return 1;
+}
+
+static int read_login(const char *value, char *company, size_t cap, long *in, int *out, long *outTime)
+{
+    const char *bar = strchr(value, '|');
+    int loggedIn = 0;
+    if (!bar) return 0;
+    size_t n = (size_t)(bar - value) < cap - 1 ? (size_t)(bar - value) : cap - 1;
+    memcpy(company, value, n);
+    company[n] = 0;
+    sscanf(bar + 1, "%d|%ld|%d|%ld", &loggedIn, in, out, outTime);
+    return loggedIn;
+}
+
+BOOL32 User_Login_List_Register_Logout(const char16 *user)
+{
+    const char *name = u16_to_utf8(user);
+    const char *v = kv_get("login", name);
+    char company[512], buf[1024];
+    long in = 0, outTime = 0;
+    int out = 0;
+    if (!v || !read_login(v, company, sizeof company, &in, &out, &outTime)) return 0;
+    snprintf(buf, sizeof buf, "%s|1|%ld|1|%ld", company, in, (long)time(NULL));
+    kv_set("login", name, buf);
+    return 1;
+}
+
+BOOL32 User_Login_List_Is_User_Logged_In(const char16 *user)
+{
+    const char *v = kv_get("login", u16_to_utf8(user));
+    char company[512];
+    long in = 0, outTime = 0;
+    int out = 0;
+    return v && read_login(v, company, sizeof company, &in, &out, &outTime) && !out;
+}
+
+/* The user's description from the account store (ACCOUNT_STORE), which holds the e-mail. */
+static const char *account_description(const char *user)
+{
+    const char *path = getenv("ACCOUNT_STORE");
+    FILE *f = path ? fopen(path, "rb") : NULL;
+    if (!f) return "";
+    static char text[1 << 20];
+    size_t n = fread(text, 1, sizeof text - 1, f);
+    fclose(f);
+    text[n] = 0;
+    char pattern[512];
+    snprintf(pattern, sizeof pattern, "<User Name=\"%s\"", user);
+    char *start = strstr(text, pattern);
+    char *end = start ? strchr(start, '>') : NULL;
+    if (!end) return "";
+    *end = 0;
+    char *d = strstr(start, " Description=\"");
+    if (!d) return "";
+    d += 14;
+    char *q = strchr(d, '"');
+    if (q) *q = 0;
+    return keep(d);
+}
+
+typedef struct { USER_LOGIN_LIST_ENTRY *list; int max, count; } login_walk;
+
+static void add_login(const char *user, const char *value, void *arg)
+{
+    login_walk *w = arg;
+    if (w->count >= w->max) return;
+    USER_LOGIN_LIST_ENTRY *e = &w->list[w->count];
+    char company[512];
+    long in = 0, outTime = 0;
+    int out = 0;
+    memset(e, 0, sizeof *e);
+    e->bLoggedIn = read_login(value, company, sizeof company, &in, &out, &outTime);
+    utf8_to_u16(user, e->szUser, 33);
+    utf8_to_u16(company, e->szCompany, 101);
+    utf8_to_u16(account_description(user), e->szUserDesc, 257);
+    e->login_time.time = (int32_t)in;
+    e->bLoggedOut = out;
+    e->logout_time.time = (int32_t)outTime;
+    w->count++;
+}
+
+int32_t User_Login_List_Get_All(int32_t max, void *buffer)
+{
+    login_walk w = { buffer, max, 0 };
+    kv_each("login", add_login, &w);
+    return w.count;
+}

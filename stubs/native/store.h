@@ -1,0 +1,34 @@
+/* Stand-in for the SCADA product's native API: the shared state behind both libraries.
+ * Settings are read from $SCADA_HOME/settings.txt (lines "Key=Value"); values that the API
+ * sets are kept in $SCADA_HOME/state.txt (lines "section<TAB>key<TAB>value", escaped), so that
+ * separate processes see the same state. A value not in state.txt falls back to the setting
+ * "section.key". */
+#ifndef SCADA_STORE_H
+#define SCADA_STORE_H
+#include <stdint.h>
+#include <stddef.h>
+
+typedef uint16_t char16;
+typedef int32_t BOOL32;
+
+typedef struct { uint16_t wYear, wMonth, wDayOfWeek, wDay, wHour, wMinute, wSecond, wMilliseconds; } SYSTEMTIME;
+typedef struct { int32_t time; int16_t ms; int16_t us; } time_et;
+
+const char *home_path(const char *name);
+const char *setting(const char *key);
+const char *kv_get(const char *section, const char *key);
+void kv_set(const char *section, const char *key, const char *value);
+void kv_del(const char *section, const char *key);
+/* Calls fn for each key of a section, in the order the keys were first stored. */
+void kv_each(const char *section, void (*fn)(const char *key, const char *value, void *arg), void *arg);
+int kv_int(const char *section, const char *key, int fallback);
+void kv_set_int(const char *section, const char *key, int value);
+
+const char *norm_path(const char *path);
+const char *keep(const char *s);               /* copies s into static storage that stays valid */
+const char *u16_to_utf8(const char16 *s);
+void utf8_to_u16(const char *s, char16 *out, size_t cap);
+size_t u16_len(const char16 *s);
+void copy_str(char *out, const char *s, size_t cap);
+int make_dirs(const char *path);
+#endif

@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Security.Tests
+{
+    /// <summary>
+    /// A temporary copy of the sample data in stubs/ (SCADA_HOME, the tools in bin/ and the account
+    /// store), with SCADA_HOME and ACCOUNT_STORE pointing at it for as long as the test runs.
+    /// </summary>
+    public sealed class Sample : IDisposable
+    {
+        public readonly string Folder, Home, Accounts, Root;
+
+        public Sample()
+        {
+            string stubs = AppDomain.CurrentDomain.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(stubs, "stubs", "scada_home")))
+                stubs = Path.GetDirectoryName(stubs);
+            stubs = Path.Combine(stubs, "stubs");
+            Folder = Path.Combine(Path.GetTempPath(), "security-" + Guid.NewGuid().ToString("N"));
+            Home = Path.Combine(Folder, "scada_home");
+            Copy(Path.Combine(stubs, "scada_home"), Home);
+            if (Directory.Exists(Path.Combine(stubs, "bin")))
+                Copy(Path.Combine(stubs, "bin"), Path.Combine(Folder, "bin"));
+            Accounts = Path.Combine(Folder, "accounts.xml");
+            File.Copy(Path.Combine(stubs, "accounts.xml"), Accounts);
+            Root = Path.Combine(Home, "root");
+            Environment.SetEnvironmentVariable("SCADA_HOME", Home);
+            Environment.SetEnvironmentVariable("ACCOUNT_STORE", Accounts);
+        }
+
+        static void Copy(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (string file in Directory.GetFiles(from))
+                File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+            foreach (string dir in Directory.GetDirectories(from))
+                Copy(dir, Path.Combine(to, Path.GetFileName(dir)));
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(Folder, true);
+        }
+    }
+}
