@@ -12,10 +12,8 @@ using UserProvisioning.Model;
 using User_Query;
 using Telrelor.Scada.Replication;
 using Telrelor.Scada.Common;
-using Telrelor.Scada.Logger;
 using Telrelor.Scada.Channels;
 using Telrelor.Scada.Login;
-using Logger = Telrelor.Scada.Logger.Logger;
 using System.Xml.Linq;
 using Telrelor.Scada.LoggerRequests;
 using System.Diagnostics;
@@ -2013,9 +2011,9 @@ namespace UserProvisioning.View
                      
                         if (iKeyDeletionResults == 1)
                         {
-                            // The .krl file sits in the key's folder from GetPathFromKeyName and
-                            // is named after the key.
-                            string strKeyFile = this._nodes.GetPathFromKeyName(selectedKeyPath) + @"\" + selectedKeyPath + ".krl";
+                            // The .krl file sits in the folder of the node that GetPathFromKeyName
+                            // names, and is named after the key.
+                            string strKeyFile = Utils.GetPathFromGroupName("UP_Administrators_" + this._nodes.GetPathFromKeyName(selectedKeyPath)) + @"\" + selectedKeyPath + ".krl";
                             if (File.Exists(strKeyFile))
                             {
                                 try
@@ -2058,7 +2056,7 @@ namespace UserProvisioning.View
                                 // File.Delete does not throw for a missing file, but does for a
                                 // missing folder or a locked file. Those cases land in the outer
                                 // SystemException handler.
-                                File.Delete(_nodes.GetPathFromKeyName(selectedKeyPath) + @"\" + selectedKeyPath + ".krl");
+                                File.Delete(Utils.GetPathFromGroupName("UP_Administrators_" + _nodes.GetPathFromKeyName(selectedKeyPath)) + @"\" + selectedKeyPath + ".krl");
 
                                 string selectedGroup;
                                 selectedGroup = (this._nodeList[this.TreeViewUP.SelectedNode.FullPath] as Group).NodePath;

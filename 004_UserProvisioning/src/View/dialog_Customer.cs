@@ -1,12 +1,8 @@
 using Telrelor.Scada.CustomerRequests;
-using Telrelor.ScadaRequest;
-using Telrelor.ServerResponses;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
 using UserProvisioning.Model;
-using UserProvisioning.Controller;
-using System.Text.RegularExpressions;
 using System.IO;
 
 namespace UserProvisioning.View

@@ -1,6 +1,5 @@
 using System;
 using Telrelor.Scada.LoggerRequests;
-using Telrelor.Scada.License;
 using Telrelor.Scada.Common;
 using Telrelor.Scada.Replication;
 using System.Collections.Generic;
@@ -163,7 +162,7 @@ namespace UserProvisioning.View
             {
                 System.Windows.Forms.ListViewItem itemCollection = new System.Windows.Forms.ListViewItem();
 
-                keyName = Replication.GetNextSubscriberLoggerKey(config.ServerName, selectedKeyPath, "", keyName, out keyStatus, out expiryTime, out isDerived);
+                keyName = Replication.GetNextSubscriberLoggerKey(config.ServerName, selectedKeyPath, "", keyName, ref keyStatus, ref expiryTime, ref isDerived);
                 itemCollection.Text = keyName;
                 if (keyName != null)
                 {
@@ -264,7 +263,7 @@ namespace UserProvisioning.View
                                 Common.SYSTEMTIME st = new Common.SYSTEMTIME(System.DateTime.Now);
 
                                 //extend logger key to prevent errors trying to update expired logger keys
-                                Replication.ExtendSubscriberLoggerKey(config.ServerName, keyName, out st);
+                                Replication.ExtendSubscriberLoggerKey(config.ServerName, keyName, ref st);
 
                                 //disable loggers
                                 LoggerRequests.DisableLogger(config.ServerName, keyName + "_Slow_Log");
