@@ -30,6 +30,19 @@ namespace Security.Tests
             Root = Path.Combine(Home, "root");
             Environment.SetEnvironmentVariable("SCADA_HOME", Home);
             Environment.SetEnvironmentVariable("ACCOUNT_STORE", Accounts);
+            Environment.SetEnvironmentVariable("PATH", Path.Combine(Folder, "bin") + Path.PathSeparator + path);
+        }
+
+        static readonly string path = Environment.GetEnvironmentVariable("PATH");
+
+        /// <summary>What the tool stand-ins in bin/ were started with, once the first has run.</summary>
+        public string ToolsLog()
+        {
+            string log = Path.Combine(Home, "tools.log");
+            for (int i = 0; i < 100 && !File.Exists(log); i++)
+                System.Threading.Thread.Sleep(50);
+            System.Threading.Thread.Sleep(100);
+            return File.ReadAllText(log);
         }
 
         static void Copy(string from, string to)
