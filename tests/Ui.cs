@@ -18,6 +18,7 @@ namespace Security.Tests
         public readonly List<string> Messages = new List<string>();
         readonly Queue<Action<Form>> handlers = new Queue<Action<Form>>();
         readonly HashSet<Form> seen = new HashSet<Form>();
+        Exception failure;
 
         public static void Run(Action<Ui> body)
         {
@@ -29,8 +30,8 @@ namespace Security.Tests
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
-            if (!thread.Join(TimeSpan.FromMinutes(2)))
-                throw new TimeoutException("The window did not close.");
+            if (!thread.Join(TimeSpan.FromSeconds(60)))
+                throw new TimeoutException("The window did not close: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name)));
             if (failure != null)
                 System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();
         }
@@ -47,6 +48,12 @@ namespace Security.Tests
                 timer.Stop();
             }
             Application.DoEvents();
+            if (failure != null)
+            {
+                Exception e = failure;
+                failure = null;
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e).Throw();
+            }
         }
 
         void Answer()
@@ -54,9 +61,24 @@ namespace Security.Tests
             Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && !seen.Contains(f));
             if (form == null) return;
             seen.Add(form);
-            if (form.GetType().Namespace.StartsWith("UserProvisioning") && handlers.Count > 0)
+            if (form.GetType().Namespace.StartsWith("UserProvisioning"))
             {
-                handlers.Dequeue()(form);
+                // Run from the window's own loop, so that the boxes it opens are answered too.
+                Action<Form> handler = handlers.Count > 0 ? handlers.Dequeue() : null;
+                form.BeginInvoke((Action)(() =>
+                {
+                    try
+                    {
+                        if (handler == null) throw new InvalidOperationException("Unexpected window: " + form.Text);
+                        handler(form);
+                    }
+                    catch (Exception e)
+                    {
+                        failure = failure ?? e;
+                        form.DialogResult = DialogResult.Cancel;
+                        form.Close();
+                    }
+                }));
                 return;
             }
             // A message box draws its text itself, so the text is read from its fields.
