@@ -70,7 +70,7 @@ namespace Security.Tests
                     Assert.Contains("Sample Replication Help Documentation.", ui.Messages.Last());
 
                     ui.Do(() => Ui.Call(form, "Explore_Click"));
-                    Assert.Contains("explorer.exe " + Path.Combine(sample.Root, "Europe", "France"), sample.ToolsLog());
+                    Assert.Contains("explorer.exe " + Path.Combine(sample.Root, "Europe", "France"), sample.ToolsLog("explorer.exe " + Path.Combine(sample.Root, "Europe", "France")));
                     form.Close();
                 });
         }

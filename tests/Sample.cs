@@ -35,14 +35,16 @@ namespace Security.Tests
 
         static readonly string path = Environment.GetEnvironmentVariable("PATH");
 
-        /// <summary>What the tool stand-ins in bin/ were started with, once the first has run.</summary>
-        public string ToolsLog()
+        /// <summary>What the tool stand-ins in bin/ were started with, once the expected line is in.</summary>
+        public string ToolsLog(string expected)
         {
-            string log = Path.Combine(Home, "tools.log");
-            for (int i = 0; i < 100 && !File.Exists(log); i++)
+            string log = Path.Combine(Home, "tools.log"), text = "";
+            for (int i = 0; i < 100 && !text.Contains(expected); i++)
+            {
                 System.Threading.Thread.Sleep(50);
-            System.Threading.Thread.Sleep(100);
-            return File.ReadAllText(log);
+                text = File.Exists(log) ? File.ReadAllText(log) : "";
+            }
+            return text;
         }
 
         static void Copy(string from, string to)

@@ -9,9 +9,8 @@ namespace Security.Tests
 {
     /// <summary>
     /// Runs the program's windows the way a user meets them: on one STA thread, with each modal
-    /// window that opens (a dialog or a message box) handed to the next handler, which fills it in
-    /// and closes it. Message boxes without a handler are answered with their default button and
-    /// their text is kept in Messages.
+    /// window that opens handed to the next handler, which fills it in and closes it. Message boxes
+    /// are answered with their default button and their text is kept in Messages.
     /// </summary>
     public sealed class Ui
     {
@@ -61,7 +60,7 @@ namespace Security.Tests
             Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && !seen.Contains(f));
             if (form == null) return;
             seen.Add(form);
-            if (form.GetType().Namespace.StartsWith("UserProvisioning"))
+            if (form.GetType().Name != "MessageBoxForm")
             {
                 // Run from the window's own loop, so that the boxes it opens are answered too.
                 Action<Form> handler = handlers.Count > 0 ? handlers.Dequeue() : null;

@@ -1529,7 +1529,6 @@ namespace UserProvisioning.View
                         SaveJobInformationHeaderData(this._config.ServerName, selectedGroup, "", jobInfoHeader);
                         UpdateTreeView();
                         CallRecursive(this.TreeViewUP, strSelectedNode);
-                        TreeViewUP.SelectedNode = st;
                     }
                 }
                 else

@@ -44,12 +44,11 @@ namespace UserProvisioning.View
             // enables the picker and OK.
             chkbox_extendDate.Checked = true;
 
-            // expiryDate is parsed with the current culture. Null or empty starts at now; an
-            // unparseable string throws.
+            // expiryDate is the key list's day/month/year text. Null or empty starts at now.
             if (string.IsNullOrEmpty(this.expiryDate))
                 dateTimePicker.Value = DateTime.Now;
             else
-                dateTimePicker.Value = DateTime.Parse(this.expiryDate);
+                dateTimePicker.Value = DateTime.ParseExact(this.expiryDate, "d/M/yyyy", System.Globalization.CultureInfo.InvariantCulture);
         }
 
         private bool isKeyExtended()
