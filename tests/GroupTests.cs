@@ -203,10 +203,10 @@ namespace Security.Tests
                     ui.Do(() => form.DeleteGroup_Click(null, null));
                     Assert.Contains("this change cannot be undone", ui.Messages[0]);
                     Assert.False(Directory.Exists(Folder(sample, "Europe", "France", "Acme")));
-                    Assert.Empty(Groups(sample).Where(g => g.Contains("Acme")));
+                    Assert.DoesNotContain(Groups(sample), g => g.Contains("Acme"));
                     Assert.Contains("UP_Users_Europe_France", Groups(sample));
                     Assert.Equal("France", form.TreeViewUP.SelectedNode.Text);
-                    Assert.Equal(0, form.TreeViewUP.SelectedNode.Nodes.Count);
+                    Assert.Empty(form.TreeViewUP.SelectedNode.Nodes);
                     form.Close();
                 });
         }

@@ -14,12 +14,21 @@ namespace Security.Tests
     {
         public readonly string Folder, Home, Accounts, Root;
 
+        /// <summary>The checkout the tests run from.</summary>
+        public static string Repository
+        {
+            get
+            {
+                string folder = AppDomain.CurrentDomain.BaseDirectory;
+                while (!Directory.Exists(Path.Combine(folder, "stubs", "scada_home")))
+                    folder = Path.GetDirectoryName(folder);
+                return folder;
+            }
+        }
+
         public Sample()
         {
-            string stubs = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(stubs, "stubs", "scada_home")))
-                stubs = Path.GetDirectoryName(stubs);
-            stubs = Path.Combine(stubs, "stubs");
+            string stubs = Path.Combine(Repository, "stubs");
             Folder = Path.Combine(Path.GetTempPath(), "security-" + Guid.NewGuid().ToString("N"));
             Home = Path.Combine(Folder, "scada_home");
             Copy(Path.Combine(stubs, "scada_home"), Home);

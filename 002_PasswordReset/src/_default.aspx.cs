@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -9,8 +10,31 @@ namespace Password_Reset
 {
     public partial class _default : System.Web.UI.Page
     {
+        // The link: default.aspx?user=<name>&email=<hash of the e-mail>&token=<expiry token>
         protected void Page_Load(object sender, EventArgs e)
         {
+            string user = Request.QueryString["user"];
+            string target;
+            try
+            {
+                if (!getUserEmail(user).Equals(Request.QueryString["email"]))
+                {
+                    target = "error.aspx";
+                }
+                else if (DateTime.ParseExact(getTTL(Request.QueryString["token"]), "dd/MM/yyyy HH:mm:ss", CultureInfo.CurrentCulture) < DateTime.Now)
+                {
+                    target = "expired.aspx";
+                }
+                else
+                {
+                    target = "reset.aspx?user=" + HttpUtility.UrlEncode(user);
+                }
+            }
+            catch (Exception)
+            {
+                target = "error.aspx";
+            }
+            Response.Redirect(target);
         }
         // get the hashed email stored in the local user's description
         public static string getUserEmail(string userName)

@@ -8,8 +8,25 @@ namespace Password_Reset
 {
     public partial class password_reset : System.Web.UI.Page
     {
+        protected string result = "";
+
+        // Posted by reset.aspx: the user name and the new password twice.
         protected void Page_Load(object sender, EventArgs e)
         {
+            string user = Request.Form["userNameTextBox"];
+            string password = Request.Form["passwordTextbox"];
+            if (string.IsNullOrEmpty(password) || !password.Equals(Request.Form["confirmPasswordTextbox"]))
+            {
+                result = "The two passwords do not match. Please go back and enter them again.";
+            }
+            else if (changeUserPassword(user, password))
+            {
+                result = "The password of " + user + " has been changed.";
+            }
+            else
+            {
+                Response.Redirect("error.aspx");
+            }
         }
 
         // change the password of the local machine's user account
