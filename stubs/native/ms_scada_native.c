@@ -8,6 +8,7 @@
 #include <time.h>
 #include <dirent.h>
 #include <sys/stat.h>
+#include <ctype.h>
 
 /* ---- product, folders, asset terms, loggers ---- */
 
@@ -544,4 +545,438 @@ int32_t User_Login_List_Get_All(int32_t max, void *buffer)
     login_walk w = { buffer, max, 0 };
     kv_each("login", add_login, &w);
     return w.count;
+}
+
+/* ---- alarms: alarms.txt, "channel|priority|active|acknowledged|masked|time|comment" ---- */
+
+#define ALARMS "alarms.txt"
+
+typedef struct {
+    struct { char name[3]; uint16_t num; time_et in_time, time_ack, time_out; uint16_t next, last;
+             uint32_t valid, wn_valid, masked, c_type, a_type, ack, al_priority, e_type; } alm;
+    struct { char tag[16]; char desc[33]; int32_t type; uint8_t chan[360]; } cnfg;
+    uint32_t stat[13];
+    float value;
+} MS_CLIENT_ALARM;
+
+typedef struct { uint32_t start_index, end_index; } INDEX_RANGE;
+
+static int channel_find(table *t, const char *id);
+
+int32_t Get_AlarmSize(const char *host)
+{
+    table t;
+    table_load(ALARMS, &t);
+    int n = t.count;
+    table_free(&t);
+    return n;
+}
+
+/* The criteria's index range picks the alarms (first is 0); at most 200 come back. */
+int32_t Get_Alarms(const char *host, uint8_t *criteria, const char *sortOrder, void *options, MS_CLIENT_ALARM *out)
+{
+    table alarms, channels;
+    INDEX_RANGE range;
+    memcpy(&range, criteria + 64, sizeof range);
+    table_load(ALARMS, &alarms);
+    table_load("channels.txt", &channels);
+    int n = 0;
+    for (int r = range.start_index; r < alarms.count && r <= (int)range.end_index && n < 200; r++, n++) {
+        MS_CLIENT_ALARM *a = &out[n];
+        memset(a, 0, sizeof *a);
+        const char *id = table_get(&alarms, r, 0);
+        const char *comma = strchr(id, ',');
+        size_t len = comma ? (size_t)(comma - id) : strlen(id);
+        memcpy(a->alm.name, id, len < 2 ? len : 2);
+        a->alm.num = comma ? atoi(comma + 1) : 0;
+        a->alm.al_priority = atoi(table_get(&alarms, r, 1));
+        a->alm.valid = atoi(table_get(&alarms, r, 2));
+        a->alm.ack = atoi(table_get(&alarms, r, 3));
+        a->alm.masked = atoi(table_get(&alarms, r, 4));
+        a->alm.in_time.time = atoi(table_get(&alarms, r, 5));
+        a->stat[1] = a->alm.valid;
+        a->stat[6] = a->alm.valid && !a->alm.ack;
+        a->stat[8] = a->alm.masked;
+        int c = channel_find(&channels, id);
+        if (c >= 0) {
+            copy_str(a->cnfg.tag, table_get(&channels, c, 1), sizeof a->cnfg.tag);
+            copy_str(a->cnfg.desc, table_get(&channels, c, 2), sizeof a->cnfg.desc);
+            a->cnfg.type = !strcmp(table_get(&channels, c, 3), "D");
+            a->value = (float)atof(table_get(&channels, c, 4));
+        }
+    }
+    if (n > 0) memcpy(criteria + 72, (uint32_t[]){ alarms.count }, 4);
+    table_free(&alarms);
+    table_free(&channels);
+    return n;
+}
+
+/* Sets a field of the listed alarms ("A,1;B,2"): 1 done, -2 none of them needed it. */
+static int32_t alarm_update(const char *names, int field, const char *value, const char *comment)
+{
+    table t;
+    table_load(ALARMS, &t);
+    char list[4096];
+    int changed = 0;
+    copy_str(list, names, sizeof list);
+    for (char *save = NULL, *id = strtok_r(list, ";", &save); id; id = strtok_r(NULL, ";", &save)) {
+        int r = table_find(&t, id);
+        if (r < 0 || !strcmp(table_get(&t, r, field), value)) continue;
+        table_set(&t, r, field, value);
+        if (comment && *comment) table_set(&t, r, 6, comment);
+        changed++;
+    }
+    if (changed) table_save(ALARMS, &t);
+    table_free(&t);
+    return changed ? 1 : -2;
+}
+
+int32_t Set_Alarm_Ack(const char *host, const char *names, const char *comment) { return alarm_update(names, 3, "1", comment); }
+int32_t Set_Alarm_Mask(const char *host, const char *names, const char *comment) { return alarm_update(names, 4, "1", comment); }
+int32_t Set_Alarm_Unmask(const char *host, const char *names, const char *comment) { return alarm_update(names, 4, "0", comment); }
+
+/* Clears the alarms that are acknowledged and no longer active. */
+int32_t Cancel_Alarm_Common(const char *host)
+{
+    table t, kept;
+    table_load(ALARMS, &t);
+    memset(&kept, 0, sizeof kept);
+    for (int r = 0; r < t.count; r++)
+        if (!(atoi(table_get(&t, r, 3)) && !atoi(table_get(&t, r, 2)))) {
+            kept.fields[kept.count] = t.fields[r];
+            memcpy(kept.field[kept.count++], t.field[r], sizeof t.field[r]);
+        }
+    int cancelled = t.count - kept.count;
+    if (cancelled) table_save(ALARMS, &kept);
+    table_free(&t);
+    return cancelled ? 1 : -2;
+}
+
+int32_t Get_AlarmAckCommentRequired(const char *host) { return kv_int("product", "AlarmAckCommentRequired", 0); }
+
+/* ---- channels: channels.txt, "source,number|tag|description|A or D|value|units|on text|off text" ---- */
+
+#define CHANNELS "channels.txt"
+
+static int channel_find(table *t, const char *id) { return table_find(t, id); }
+
+static void source_time(uint8_t *p)
+{
+    int32_t now = (int32_t)time(NULL);
+    int16_t ms = 0;
+    memcpy(p, &now, 4);
+    memcpy(p + 4, &ms, 2);
+}
+
+/* "1," then "1,<source>,<highest number>;" for each source. */
+int32_t MSGetSources(const char *host, char *out)
+{
+    table t;
+    table_load(CHANNELS, &t);
+    int n = 0;
+    strcpy(out, "1,");
+    for (int r = 0; r < t.count; r++) {
+        char source[64];
+        copy_str(source, table_get(&t, r, 0), sizeof source);
+        char *comma = strchr(source, ',');
+        if (!comma) continue;
+        *comma = 0;
+        int highest = 0, seen = 0;
+        for (int q = 0; q < t.count; q++) {
+            const char *id = table_get(&t, q, 0);
+            if (!strncmp(id, source, strlen(source)) && id[strlen(source)] == ',') {
+                if (q < r) seen = 1;
+                if (atoi(id + strlen(source) + 1) > highest) highest = atoi(id + strlen(source) + 1);
+            }
+        }
+        if (seen) continue;
+        sprintf(out + strlen(out), "1,%s,%d;", source, highest);
+        n++;
+    }
+    table_free(&t);
+    return n;
+}
+
+/* Walks a list such as "A,1,2,B,3": calls fn for each token with the channel row or -1. */
+static int channel_walk(const char *list, uint8_t *buf, int (*fn)(table *, int, const char *, uint8_t *), table *t)
+{
+    char copy[8192], source[64] = "", id[128];
+    int pos = 2;
+    copy_str(copy, list, sizeof copy);
+    buf[0] = '1';
+    for (char *save = NULL, *tok = strtok_r(copy, ",", &save); tok; tok = strtok_r(NULL, ",", &save)) {
+        if (isalpha((unsigned char)tok[0])) {
+            copy_str(source, tok, sizeof source);
+            source_time(buf + pos);
+            pos += 6;
+        } else {
+            snprintf(id, sizeof id, "%s,%d", source, atoi(tok));
+            pos += fn(t, table_find(t, id), id, buf + pos);
+        }
+    }
+    return 1;
+}
+
+static uint16_t channel_status(table *t, int row)
+{
+    if (row < 0) return 1 << 5;
+    table alarms;
+    table_load(ALARMS, &alarms);
+    int a = table_find(&alarms, table_get(t, row, 0));
+    uint16_t word = 0;
+    if (!strcmp(table_get(t, row, 3), "A")) word |= 1 << 7;
+    else if (atof(table_get(t, row, 4)) != 0) word |= 1;
+    if (a >= 0 && atoi(table_get(&alarms, a, 2))) word |= 1 << 1;
+    if (a >= 0 && atoi(table_get(&alarms, a, 2)) && !atoi(table_get(&alarms, a, 3))) word |= 1 << 6;
+    table_free(&alarms);
+    return word;
+}
+
+static int value_record(table *t, int row, const char *id, uint8_t *p)
+{
+    uint16_t word = channel_status(t, row);
+    memcpy(p, &word, 2);
+    if (!(word & (1 << 7)) || (word & (1 << 5))) return 4;
+    float value = (float)atof(table_get(t, row, 4));
+    memcpy(p + 4, &value, 4);
+    return 8;
+}
+
+/* A 216-byte record: the channel's id at 0 (read back by Get_Channel_*), its type at 24 and its
+ * flags at 28 (bit 0: enabled). */
+static int config_record(table *t, int row, const char *id, uint8_t *p)
+{
+    int32_t type = row >= 0 && !strcmp(table_get(t, row, 3), "D");
+    uint16_t flags = row >= 0;
+    memset(p, 0, 216);
+    copy_str((char *)p, id, 24);
+    memcpy(p + 24, &type, 4);
+    memcpy(p + 28, &flags, 2);
+    return 216;
+}
+
+int32_t MSGetChannelValues(const char *host, const char *list, uint8_t *buf)
+{
+    table t;
+    table_load(CHANNELS, &t);
+    int r = channel_walk(list, buf, value_record, &t);
+    table_free(&t);
+    return r;
+}
+
+int32_t MSGetChannelConfigs(const char *host, const char *list, uint8_t *buf)
+{
+    table t;
+    table_load(CHANNELS, &t);
+    int r = channel_walk(list, buf, config_record, &t);
+    table_free(&t);
+    return r;
+}
+
+static int32_t channel_text(const uint8_t *config, int32_t index, int field, char16 *out, size_t cap)
+{
+    table t;
+    table_load(CHANNELS, &t);
+    int row = table_find(&t, (const char *)config + index);
+    utf8_to_u16(table_get(&t, row, field), out, cap);
+    table_free(&t);
+    return row >= 0;
+}
+
+int32_t Get_Channel_Tag(const uint8_t *config, int32_t index, char16 *out) { return channel_text(config, index, 1, out, 16); }
+int32_t Get_Channel_Desc(const uint8_t *config, int32_t index, char16 *out) { return channel_text(config, index, 2, out, 33); }
+int32_t Get_Channel_Units(const uint8_t *config, int32_t index, char16 *out) { return channel_text(config, index, 5, out, 9); }
+int32_t Get_Channel_On_Desc(const uint8_t *config, int32_t index, char16 *out) { return channel_text(config, index, 6, out, 33); }
+int32_t Get_Channel_Off_Desc(const uint8_t *config, int32_t index, char16 *out) { return channel_text(config, index, 7, out, 33); }
+
+static int32_t channel_set(const char *id, int field, const char *value)
+{
+    table t;
+    table_load(CHANNELS, &t);
+    int row = table_find(&t, id);
+    if (row >= 0) {
+        table_set(&t, row, field, value);
+        table_save(CHANNELS, &t);
+    }
+    table_free(&t);
+    return row >= 0;
+}
+
+int32_t Set_Channel_Value(const char *server, const char *channel, double value)
+{
+    char text[64];
+    snprintf(text, sizeof text, "%g", value);
+    return channel_set(channel, 4, text);
+}
+
+int32_t Set_Channel_String(const char *server, const char *channel, const char16 *desc) { return channel_set(channel, 2, u16_to_utf8(desc)); }
+
+/* Block reads and writes of prefix,first..last. A single channel (first == last) is passed as a
+ * pointer to the value, a range as a pointer to the array's pointer. */
+typedef struct { uint32_t f[13]; } MS_D_STATUS;
+typedef struct { char tag[16]; char desc[33]; int32_t type; uint32_t enabled; uint8_t rest[356]; } MS_CHAN_CONFIG;
+
+static void *block(void *values, uint32_t first, uint32_t last) { return first == last ? values : *(void **)values; }
+
+static int32_t rem_block(const char *prefix, uint32_t first, uint32_t last, void *values, int write, int kind)
+{
+    table t;
+    table_load(CHANNELS, &t);
+    int n = 0;
+    uint8_t *p = block(values, first, last);
+    for (uint32_t i = first; i <= last; i++, n++) {
+        char id[128];
+        snprintf(id, sizeof id, "%s,%u", prefix, i);
+        int row = table_find(&t, id);
+        if (kind == 0) {
+            float *v = (float *)p + n;
+            if (!write) *v = row >= 0 ? (float)atof(table_get(&t, row, 4)) : 0;
+            else if (row >= 0) { char text[64]; snprintf(text, sizeof text, "%g", *v); table_set(&t, row, 4, text); }
+        } else if (kind == 1) {
+            MS_D_STATUS *s = (MS_D_STATUS *)p + n;
+            if (!write) {
+                uint16_t word = channel_status(&t, row);
+                for (int b = 0; b < 8; b++) s->f[b] = (word >> b) & 1;
+                s->f[9] = (word >> 9) & 1;
+                s->f[10] = (word >> 10) & 1;
+            } else if (row >= 0) table_set(&t, row, 4, s->f[0] ? "1" : "0");
+        } else {
+            MS_CHAN_CONFIG *c = (MS_CHAN_CONFIG *)p + n;
+            if (!write) {
+                memset(c, 0, sizeof *c);
+                copy_str(c->tag, table_get(&t, row, 1), sizeof c->tag);
+                copy_str(c->desc, table_get(&t, row, 2), sizeof c->desc);
+                c->type = !strcmp(table_get(&t, row, 3), "D");
+                c->enabled = row >= 0;
+            } else if (row >= 0) {
+                char tag[17], desc[34];
+                copy_str(tag, c->tag, sizeof tag);
+                copy_str(desc, c->desc, sizeof desc);
+                table_set(&t, row, 1, tag);
+                table_set(&t, row, 2, desc);
+            }
+        }
+    }
+    if (write) table_save(CHANNELS, &t);
+    table_free(&t);
+    return n;
+}
+
+int32_t rem_read_an(const char *s, const char *prefix, uint32_t first, uint32_t last, void *v) { return rem_block(prefix, first, last, v, 0, 0); }
+int32_t rem_write_an(const char *s, const char *prefix, uint32_t first, uint32_t last, void *v) { return rem_block(prefix, first, last, v, 1, 0); }
+int32_t rem_read_stat(const char *s, const char *prefix, uint32_t first, uint32_t last, void *v) { return rem_block(prefix, first, last, v, 0, 1); }
+int32_t rem_write_dig(const char *s, const char *prefix, uint32_t first, uint32_t last, void *v) { return rem_block(prefix, first, last, v, 1, 1); }
+int32_t rem_read_config(const char *s, const char *prefix, uint32_t first, uint32_t last, void *v) { return rem_block(prefix, first, last, v, 0, 2); }
+int32_t rem_write_config(const char *s, const char *prefix, uint32_t first, uint32_t last, void *v) { return rem_block(prefix, first, last, v, 1, 2); }
+
+/* ---- loggers: the names of the settings' Logger<n>, each with its Collection<n> ---- */
+
+int32_t Get_Logger_Names_And_Collections(const char *server, char16 *names, uint32_t *namesSize, uint8_t *collections, uint32_t *collectionsSize, uint32_t *offsets, char16 *error, uint32_t errorSize)
+{
+    int n = Get_Replication_Number_Loggers(server);
+    char list[4096] = "";
+    static char16 joined[8192];
+    size_t used = 0;
+    for (int i = 1; i <= n; i++) {
+        char key[32];
+        snprintf(key, sizeof key, "Collection%d", i);
+        const char *collection = setting(key);
+        if (offsets) offsets[i - 1] = (uint32_t)used;
+        utf8_to_u16(collection ? collection : "", joined + used, 8192 - used);
+        used += u16_len(joined + used) + 1;
+        strcat(list, numbered("Logger", i));
+        strcat(list, ";");
+    }
+    if (names) utf8_to_u16(list, names, *namesSize + 1);
+    *namesSize = (uint32_t)strlen(list);
+    if (collections) memcpy(collections, joined, (used < *collectionsSize ? used : *collectionsSize) * 2);
+    *collectionsSize = (uint32_t)used;
+    return n;
+}
+
+/* ---- site notifications: pending per user in "notify", answers in "notify.Response" ---- */
+
+static BOOL32 fail(char16 *error, uint32_t size, const char *message)
+{
+    if (error) utf8_to_u16(message, error, size + 1);
+    return 0;
+}
+
+BOOL32 Site_Notification_Is_Available(const char *server, char16 *error, uint32_t errorSize)
+{
+    return kv_int("product", "NotificationServiceAvailable", 0) ? 1 : fail(error, errorSize, "The notification service is not available.");
+}
+
+BOOL32 Site_Notification_Send_Notification(const char *server, const char16 *user, const char16 *message, const char16 *url, uint32_t timeout, char16 *error, uint32_t errorSize)
+{
+    if (!Site_Notification_Is_Available(server, error, errorSize)) return 0;
+    char value[4096];
+    snprintf(value, sizeof value, "%ld|%u|%s|", (long)time(NULL), timeout, server);
+    strncat(value, u16_to_utf8(message), sizeof value - strlen(value) - 2);
+    strcat(value, "|");
+    strncat(value, u16_to_utf8(url), sizeof value - strlen(value) - 1);
+    kv_set("notify", u16_to_utf8(user), value);
+    kv_del("notify.Response", u16_to_utf8(user));
+    return 1;
+}
+
+/* TRUE with the user's answer once there is one; FALSE while waiting or after the timeout. */
+BOOL32 Site_Notification_Check_For_Response(const char *server, const char16 *user, char16 *response, uint32_t responseSize, char16 *error, uint32_t errorSize)
+{
+    const char *name = u16_to_utf8(user);
+    const char *pending = kv_get("notify", name);
+    if (!pending) return fail(error, errorSize, "No notification was sent to this user.");
+    const char *answer = kv_get("notify.Response", name);
+    if (answer) {
+        utf8_to_u16(answer, response, responseSize + 1);
+        return 1;
+    }
+    long sent = 0;
+    unsigned timeout = 0;
+    sscanf(pending, "%ld|%u", &sent, &timeout);
+    return fail(error, errorSize, time(NULL) > sent + (long)timeout ? "The notification timed out." : "No response yet.");
+}
+
+BOOL32 Site_Notification_Cancel_Notifications(const char16 *user)
+{
+    const char *name = u16_to_utf8(user);
+    int had = kv_get("notify", name) != NULL;
+    kv_del("notify", name);
+    kv_del("notify.Response", name);
+    return had;
+}
+
+BOOL32 Site_Notification_Send_Chat_Invitation(const char *server, const char16 *user, const char16 *offline, const char16 *url, char16 *error, uint32_t errorSize)
+{
+    if (!Site_Notification_Is_Available(server, error, errorSize)) return 0;
+    char value[4096];
+    snprintf(value, sizeof value, "%s|", server);
+    strncat(value, u16_to_utf8(offline), sizeof value - strlen(value) - 2);
+    strcat(value, "|");
+    strncat(value, u16_to_utf8(url), sizeof value - strlen(value) - 1);
+    kv_set("chat.Invitation", u16_to_utf8(user), value);
+    return 1;
+}
+
+/* A shortcut is "S<number>", kept with its URL. */
+BOOL32 Site_Notification_URL_To_Shortcut(const char16 *url, char *shortcut, uint32_t size, char16 *error, uint32_t errorSize)
+{
+    char name[32];
+    int n = kv_int("counter", "shortcut", 0) + 1;
+    kv_set_int("counter", "shortcut", n);
+    snprintf(name, sizeof name, "S%d", n);
+    kv_set("shortcut", name, u16_to_utf8(url));
+    copy_str(shortcut, name, size + 1);
+    return 1;
+}
+
+BOOL32 Site_Notification_Shortcut_To_URL(const char *shortcut, char16 *url, uint32_t *size, char16 *error, uint32_t errorSize)
+{
+    const char *value = kv_get("shortcut", shortcut);
+    if (!value) return fail(error, errorSize, "Unknown shortcut.");
+    static char16 wide[8192];
+    utf8_to_u16(value, wide, 8192);
+    if (url) utf8_to_u16(value, url, *size + 1);
+    *size = (uint32_t)u16_len(wide);
+    return 1;
 }

@@ -235,3 +235,58 @@ void utf8_to_u16(const char *s, char16 *out, size_t cap)
     }
     out[o] = 0;
 }
+
+/* ---- data files ---- */
+
+void table_load(const char *name, table *t)
+{
+    memset(t, 0, sizeof *t);
+    t->text = read_file(home_path(name));
+    char *save = NULL;
+    for (char *line = t->text ? strtok_r(t->text, "\r\n", &save) : NULL; line && t->count < TABLE_ROWS; line = strtok_r(NULL, "\r\n", &save)) {
+        if (line[0] == '#') continue;
+        int n = 0;
+        for (char *f = line; f && n < TABLE_FIELDS; n++) {
+            t->field[t->count][n] = f;
+            f = strchr(f, '|');
+            if (f) *f++ = 0;
+        }
+        t->fields[t->count++] = n;
+    }
+}
+
+void table_save(const char *name, const table *t)
+{
+    FILE *f = fopen(home_path(name), "w");
+    if (!f) return;
+    for (int r = 0; r < t->count; r++) {
+        for (int c = 0; c < t->fields[r]; c++) fprintf(f, c ? "|%s" : "%s", t->field[r][c]);
+        fputc('\n', f);
+    }
+    fclose(f);
+}
+
+/* Values set with table_set stay allocated: the stand-in's calls are few and short. */
+void table_free(table *t) { free(t->text); }
+
+int table_find(const table *t, const char *key)
+{
+    for (int r = 0; r < t->count; r++)
+        if (!strcmp(t->field[r][0], key)) return r;
+    return -1;
+}
+
+const char *table_get(const table *t, int row, int field)
+{
+    return row >= 0 && field < t->fields[row] ? t->field[row][field] : "";
+}
+
+void table_set(table *t, int row, int field, const char *value)
+{
+    while (t->fields[row] <= field) t->field[row][t->fields[row]++] = strdup("");
+    t->field[row][field] = strdup(value);
+}
+
+/* Exported by both libraries: whether the product's service runs on a host or data source
+ * (the setting or state "service.Installed.<host>"). */
+int32_t Is_Service_Installed(const char *host) { return kv_int("service.Installed", host ? host : "", 0); }

@@ -31,4 +31,16 @@ void utf8_to_u16(const char *s, char16 *out, size_t cap);
 size_t u16_len(const char16 *s);
 void copy_str(char *out, const char *s, size_t cap);
 int make_dirs(const char *path);
+
+/* Data files of SCADA_HOME with one record a line and fields split by '|' ('#' lines are kept
+ * as comments). */
+#define TABLE_ROWS 512
+#define TABLE_FIELDS 12
+typedef struct { int count; char *field[TABLE_ROWS][TABLE_FIELDS]; int fields[TABLE_ROWS]; char *text; } table;
+void table_load(const char *name, table *t);
+void table_save(const char *name, const table *t);
+void table_free(table *t);
+int table_find(const table *t, const char *key);
+const char *table_get(const table *t, int row, int field);
+void table_set(table *t, int row, int field, const char *value);
 #endif
