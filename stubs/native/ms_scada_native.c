@@ -980,3 +980,376 @@ BOOL32 Site_Notification_Shortcut_To_URL(const char *shortcut, char16 *url, uint
     *size = (uint32_t)u16_len(wide);
     return 1;
 }
+
+/* ---- chat archives: one file a archive under $SCADA_HOME/chat, one entry a line,
+ * "time<TAB>user<TAB>attachments<TAB>attachment names ('|')<TAB>text" with line breaks in the
+ * text written as \n; attachments are kept beside it in <archive>.files ---- */
+
+static const char *archive_path(const char *server, const char *dir, const char *db, int32_t type, const char *suffix)
+{
+    char name[1024], *o = name;
+    snprintf(name, sizeof name, "%s_%s_%s_%d", server ? server : "", dir ? dir : "", db ? db : "", type);
+    for (; *o; o++)
+        if (!isalnum((unsigned char)*o) && *o != '_' && *o != '-') *o = '_';
+    char path[1100];
+    snprintf(path, sizeof path, "chat/%s%s", name, suffix);
+    return home_path(path);
+}
+
+/* The field'th tab-separated field of an entry line (up to its end of line). */
+static const char *entry_field(const char16 *entry, int field)
+{
+    char line[8192];
+    copy_str(line, u16_to_utf8(entry), sizeof line);
+    char *end = strchr(line, '\n');
+    if (end) *end = 0;
+    char *p = line;
+    for (int i = 0; i < field && p; i++) {
+        p = strchr(p, '\t');
+        if (p) p++;
+    }
+    if (!p) return "";
+    if (field < 4) {
+        char *tab = strchr(p, '\t');
+        if (tab) *tab = 0;
+    }
+    return keep(p);
+}
+
+static const char *attachment_path(const char *server, const char *dir, const char *db, int32_t type, const char *offset, int number, const char *name)
+{
+    char suffix[1200];
+    snprintf(suffix, sizeof suffix, ".files/%s_%d_%s", offset, number, name);
+    return archive_path(server, dir, db, type, suffix);
+}
+
+int64_t Store_Chat_Archive_Entry(const char *server, const char *dir, const char *db, int32_t type, const char16 *text, const char16 *user,
+                                 int32_t count, const char16 *names, const uint64_t *sizes, const uint8_t *data, char16 *nameBuffer,
+                                 uint32_t nameBufferSize, uint32_t *offsets, char16 *error, uint32_t errorSize)
+{
+    const char *path = archive_path(server, dir, db, type, ".txt");
+    make_dirs(home_path("chat"));
+    FILE *f = fopen(path, "a");
+    if (!f) return fail(error, errorSize, "The chat archive cannot be written.") - 1;
+    long offset = ftell(f);
+    char list[4096], stored[4096] = "", number[32];
+    copy_str(list, u16_to_utf8(names), sizeof list);
+    snprintf(number, sizeof number, "%ld", offset);
+    uint64_t at = 0;
+    int n = 0;
+    for (char *save = NULL, *name = strtok_r(list, ";|", &save); name && n < count; name = strtok_r(NULL, ";|", &save), n++) {
+        const char *file = attachment_path(server, dir, db, type, number, n, name);
+        make_dirs(archive_path(server, dir, db, type, ".files"));
+        FILE *a = fopen(file, "wb");
+        if (a) { fwrite(data + at, 1, sizes[n], a); fclose(a); }
+        if (offsets) offsets[n] = (uint32_t)at;
+        at += sizes[n];
+        strcat(stored, n ? "|" : "");
+        strncat(stored, name, sizeof stored - strlen(stored) - 1);
+    }
+    fprintf(f, "%ld\t%s\t%d\t%s\t", (long)time(NULL), u16_to_utf8(user), n, stored);
+    for (const char *p = u16_to_utf8(text); *p; p++) {
+        if (*p == '\n') fputs("\\n", f);
+        else if (*p != '\r') fputc(*p, f);
+    }
+    fputc('\n', f);
+    fclose(f);
+    if (nameBuffer) utf8_to_u16(stored, nameBuffer, nameBufferSize);
+    return offset;
+}
+
+/* Every entry line in a row, each followed by '\n', and where each starts (in characters). */
+int32_t Read_Chat_Archive_Entries(const char *server, const char *dir, const char *db, int32_t type, char16 *text, uint32_t *size,
+                                  uint32_t *offsets, char16 *error, uint32_t errorSize)
+{
+    char *all = read_file(archive_path(server, dir, db, type, ".txt"));
+    if (!all) { fail(error, errorSize, "The chat archive is empty."); *size = 0; return 0; }
+    static char16 wide[1 << 18];
+    utf8_to_u16(all, wide, sizeof wide / 2);
+    free(all);
+    size_t len = u16_len(wide);
+    int n = 0;
+    for (size_t i = 0; i < len; i++)
+        if (i == 0 || wide[i - 1] == '\n') {
+            if (offsets) offsets[n] = (uint32_t)i;
+            n++;
+        }
+    if (text) memcpy(text, wide, (len < *size ? len : *size) * 2);
+    *size = (uint32_t)len;
+    return n;
+}
+
+int32_t Get_Chat_Archive_Entry_Time(const char16 *entry) { return atoi(entry_field(entry, 0)); }
+
+const char16 *Get_Chat_Archive_Entry_Text(const char16 *entry)
+{
+    static char16 text[8192];
+    char plain[8192], *o = plain;
+    for (const char *p = entry_field(entry, 4); *p && o < plain + sizeof plain - 1; p++) {
+        if (p[0] == '\\' && p[1] == 'n') { *o++ = '\n'; p++; }
+        else *o++ = *p;
+    }
+    *o = 0;
+    utf8_to_u16(plain, text, 8192);
+    return text;
+}
+
+BOOL32 Get_Chat_Archive_Entry_User(const char16 *entry, char16 *user, uint64_t *size)
+{
+    utf8_to_u16(entry_field(entry, 1), user, (size_t)*size);
+    return user[0] != 0;
+}
+
+int32_t Get_Chat_Archive_Entry_Number_of_Attachments(const char16 *entry) { return atoi(entry_field(entry, 2)); }
+
+/* The file an entry's attachment is kept in; the entry is found by its text in the archive. */
+BOOL32 Get_Chat_Archive_Entry_Attchament_FileName(const char *server, const char *dir, const char *db, const char16 *entry, int32_t type,
+                                                   int32_t number, char16 *path, uint32_t *size)
+{
+    char *all = read_file(archive_path(server, dir, db, type, ".txt"));
+    char line[8192], names[4096], offset[32];
+    copy_str(line, u16_to_utf8(entry), sizeof line);
+    char *end = strchr(line, '\n');
+    if (end) *end = 0;
+    char *found = all ? strstr(all, line) : NULL;
+    snprintf(offset, sizeof offset, "%ld", found ? (long)(found - all) : -1L);
+    free(all);
+    copy_str(names, entry_field(entry, 3), sizeof names);
+    char *name = strtok(names, "|");
+    for (int i = 0; i < number && name; i++) name = strtok(NULL, "|");
+    if (!found || !name) return 0;
+    const char *file = attachment_path(server, dir, db, type, offset, number, name);
+    utf8_to_u16(file, path, *size + 1);
+    *size = (uint32_t)strlen(file);
+    return 1;
+}
+
+/* How long the path of an attachment of this name and number is, once stored. */
+BOOL32 Get_Store_Chat_Archive_Entry_Attchament_FileNameLength(const char *server, const char *dir, const char *db, int32_t type,
+                                                               int32_t number, const char16 *name, uint32_t *size)
+{
+    FILE *f = fopen(archive_path(server, dir, db, type, ".txt"), "a");
+    char offset[32];
+    snprintf(offset, sizeof offset, "%ld", f ? ftell(f) : 0L);
+    if (f) fclose(f);
+    *size = (uint32_t)strlen(attachment_path(server, dir, db, type, offset, number, u16_to_utf8(name)));
+    return 1;
+}
+
+BOOL32 Chat_Archive_Get_User_Last_Read_Time(const char *server, const char *dir, const char *db, int32_t type, const char16 *user,
+                                            int32_t *when, char16 *error, uint32_t errorSize)
+{
+    char key[2048];
+    snprintf(key, sizeof key, "%s|%s", archive_path(server, dir, db, type, ""), u16_to_utf8(user));
+    const char *v = kv_get("chat.LastRead", key);
+    if (!v) return fail(error, errorSize, "The user has not read this archive.");
+    *when = atoi(v);
+    return 1;
+}
+
+BOOL32 Chat_Archive_Set_User_Last_Read_Time(const char *server, const char *dir, const char *db, int32_t type, const char16 *user,
+                                            int32_t when, char16 *error, uint32_t errorSize)
+{
+    char key[2048];
+    snprintf(key, sizeof key, "%s|%s", archive_path(server, dir, db, type, ""), u16_to_utf8(user));
+    kv_set_int("chat.LastRead", key, when);
+    return 1;
+}
+
+/* ---- replay store: a log file named in the server slot, one record a line "@time|A,1=v|..."
+ * and text sections "=Name" followed by their lines ---- */
+
+typedef struct { int count; int32_t time[4096]; char *record[4096]; char *text; } replay_log;
+
+static int load_log(const char *path, replay_log *log)
+{
+    memset(log, 0, sizeof *log);
+    log->text = read_file(norm_path(path));
+    if (!log->text) return 0;
+    char *save = NULL;
+    for (char *line = strtok_r(log->text, "\r\n", &save); line && log->count < 4096; line = strtok_r(NULL, "\r\n", &save))
+        if (line[0] == '@') {
+            log->time[log->count] = atoi(line + 1);
+            log->record[log->count++] = line;
+        }
+    return 1;
+}
+
+static const char *log_section(const char *path, const char *name)
+{
+    char *all = read_file(norm_path(path));
+    static char out[8192];
+    out[0] = 0;
+    int in = 0;
+    for (char *save = NULL, *line = all ? strtok_r(all, "\r\n", &save) : NULL; line; line = strtok_r(NULL, "\r\n", &save)) {
+        if (line[0] == '=' || line[0] == '@') { in = line[0] == '=' && (!name || !strcmp(line + 1, name)); continue; }
+        if (in && line[0] != '#') {
+            strncat(out, line, sizeof out - strlen(out) - 3);
+            strcat(out, "\r\n");
+        }
+    }
+    free(all);
+    return out;
+}
+
+/* The value of a channel in a record, NaN when the record lacks it. */
+static float record_value(const char *record, const char *channel)
+{
+    char key[140];
+    snprintf(key, sizeof key, "|%s=", channel);
+    const char *p = strstr(record, key);
+    return p ? (float)atof(p + strlen(key)) : __builtin_nanf("");
+}
+
+/* The channels of a list such as "A,1,2,B,1" as "A,1", "A,2", "B,1". */
+static int list_channels(const char *list, char ids[][64], int max)
+{
+    char copy[4096], source[32] = "";
+    int n = 0;
+    copy_str(copy, list, sizeof copy);
+    for (char *save = NULL, *tok = strtok_r(copy, ",", &save); tok && n < max; tok = strtok_r(NULL, ",", &save)) {
+        if (isalpha((unsigned char)tok[0])) copy_str(source, tok, sizeof source);
+        else if (isdigit((unsigned char)tok[0])) snprintf(ids[n++], 64, "%s,%d", source, atoi(tok));
+    }
+    return n;
+}
+
+static int in_window(const replay_log *log, int i, BOOL32 bStart, const time_et *start, BOOL32 bStop, const time_et *stop)
+{
+    return (!bStart || log->time[i] >= start->time) && (!bStop || log->time[i] <= stop->time);
+}
+
+BOOL32 Store_Get_Info(int32_t connection, const char *server, BOOL32 bStart, time_et *start, BOOL32 bStop, time_et *stop,
+                      uint32_t *logs, uint32_t *textSize, BOOL32 *live)
+{
+    replay_log log;
+    if (!load_log(server, &log)) return 0;
+    uint32_t n = 0;
+    int first = -1, last = -1;
+    for (int i = 0; i < log.count; i++)
+        if (in_window(&log, i, bStart, start, bStop, stop)) { n++; if (first < 0) first = i; last = i; }
+    if (!bStart && first >= 0) *start = (time_et){ log.time[first], 0, 0 };
+    if (!bStop && last >= 0) *stop = (time_et){ log.time[last], 0, 0 };
+    *logs = n;
+    *textSize = (uint32_t)strlen(log_section(server, NULL));
+    *live = kv_int("store.Live", norm_path(server), 0);
+    free(log.text);
+    return 1;
+}
+
+BOOL32 Store_Get_TextSection(int32_t connection, const char *server, const char *section, char *text, uint32_t *size)
+{
+    const char *value = log_section(server, section);
+    copy_str(text, value, *size + 1);
+    *size = (uint32_t)strlen(value);
+    return value[0] != 0;
+}
+
+/* Up to *noLogs records (all when 0) of the window, values row by row. */
+BOOL32 Store_Get_Channel_Series(int32_t connection, const char *server, BOOL32 bStart, time_et *start, BOOL32 bStop, time_et *stop,
+                                const char *list, uint32_t *noLogs, time_et *times, float *values, char *text, uint32_t *textSize, BOOL32 *live)
+{
+    replay_log log;
+    static char ids[256][64];
+    if (!load_log(server, &log)) return 0;
+    int channels = list_channels(list, ids, 256);
+    uint32_t n = 0, max = *noLogs;
+    for (int i = 0; i < log.count && (!max || n < max); i++) {
+        if (!in_window(&log, i, bStart, start, bStop, stop)) continue;
+        times[n] = (time_et){ log.time[i], 0, 0 };
+        for (int c = 0; c < channels; c++) values[n * channels + c] = record_value(log.record[i], ids[c]);
+        n++;
+    }
+    *noLogs = n;
+    copy_str(text, "", *textSize + 1);
+    *textSize = 0;
+    *live = kv_int("store.Live", norm_path(server), 0);
+    free(log.text);
+    return 1;
+}
+
+typedef struct { float open, close, min, max; } fvalue_open_close;
+typedef struct { time_et open, close; } time_et_open_close;
+
+/* The window's records in at most `resolution` groups, each with its open, close, min and max. */
+BOOL32 Store_Get_GraphFiltered_Channel_Series(int32_t connection, const char *server, BOOL32 bStart, time_et *start, BOOL32 bStop, time_et *stop,
+                                              const char *list, uint32_t resolution, uint32_t *noLogs, time_et_open_close *times,
+                                              fvalue_open_close *values, char *text, uint32_t *textSize, BOOL32 *live, time_et *updated)
+{
+    replay_log log;
+    static char ids[256][64];
+    static int picked[4096];
+    if (!load_log(server, &log)) return 0;
+    int channels = list_channels(list, ids, 256), count = 0;
+    for (int i = 0; i < log.count; i++)
+        if (in_window(&log, i, bStart, start, bStop, stop)) picked[count++] = i;
+    uint32_t groups = resolution && (uint32_t)count > resolution ? resolution : (uint32_t)count;
+    for (uint32_t g = 0; g < groups; g++) {
+        int from = (int)((uint64_t)g * count / groups), to = (int)((uint64_t)(g + 1) * count / groups) - 1;
+        times[g] = (time_et_open_close){ { log.time[picked[from]], 0, 0 }, { log.time[picked[to]], 0, 0 } };
+        for (int c = 0; c < channels; c++) {
+            fvalue_open_close *v = &values[g * channels + c];
+            v->open = record_value(log.record[picked[from]], ids[c]);
+            v->close = record_value(log.record[picked[to]], ids[c]);
+            v->min = v->max = v->open;
+            for (int i = from; i <= to; i++) {
+                float x = record_value(log.record[picked[i]], ids[c]);
+                if (x < v->min) v->min = x;
+                if (x > v->max) v->max = x;
+            }
+        }
+    }
+    *noLogs = groups;
+    copy_str(text, "", *textSize + 1);
+    *textSize = 0;
+    *live = kv_int("store.Live", norm_path(server), 0);
+    if (updated) *updated = (time_et){ count ? log.time[picked[count - 1]] : 0, 0, 0 };
+    free(log.text);
+    return 1;
+}
+
+static int32_t log_edge(const char *host, int last)
+{
+    replay_log log;
+    int32_t t = 0;
+    if (load_log(host, &log) && log.count) t = log.time[last ? log.count - 1 : 0];
+    free(log.text);
+    return t;
+}
+
+int32_t Store_Get_First_Time(const char *host) { return log_edge(host, 0); }
+int32_t Store_Get_Last_Time(const char *host) { return log_edge(host, 1); }
+BOOL32 Store_Disconnect(int32_t connection, const char *host) { return 1; }
+
+BOOL32 Store_Get_System_Time(int32_t connection, const char *host, time_et *now)
+{
+    *now = (time_et){ (int32_t)time(NULL), 0, 0 };
+    return 1;
+}
+
+int32_t Store_Get_System_Time_And_TimeZone_Info(int32_t connection, const char *host, time_et *now, TIME_ZONE_INFORMATION *zone)
+{
+    return time_and_zone(now, zone);
+}
+
+/* ---- data export options: the .mec file holds the record as it is given ---- */
+
+#define IBMR_CONFIG_SIZE 14984
+
+int32_t Read_Export_Options(const char *file, void *config)
+{
+    FILE *f = fopen(norm_path(file), "rb");
+    if (!f) return 0;
+    size_t n = fread(config, 1, IBMR_CONFIG_SIZE, f);
+    fclose(f);
+    return n == IBMR_CONFIG_SIZE ? 1 : 0;
+}
+
+int32_t Write_Export_Options(const char *file, const void *config, int32_t size)
+{
+    FILE *f = fopen(norm_path(file), "wb");
+    if (!f) return 0;
+    size_t n = fwrite(config, 1, (size_t)size, f);
+    fclose(f);
+    return n == (size_t)size;
+}

@@ -8,6 +8,7 @@
 #include <errno.h>
 #include <sys/stat.h>
 #include <sys/file.h>
+#include <time.h>
 
 #define RING 32
 static char ring[RING][8192];
@@ -38,7 +39,7 @@ const char *home_path(const char *name)
     return keep(buf);
 }
 
-static char *read_file(const char *path)
+char *read_file(const char *path)
 {
     FILE *f = fopen(path, "rb");
     if (!f) return NULL;
@@ -290,3 +291,16 @@ void table_set(table *t, int row, int field, const char *value)
 /* Exported by both libraries: whether the product's service runs on a host or data source
  * (the setting or state "service.Installed.<host>"). */
 int32_t Is_Service_Installed(const char *host) { return kv_int("service.Installed", host ? host : "", 0); }
+
+int32_t time_and_zone(time_et *now, TIME_ZONE_INFORMATION *zone)
+{
+    time_t t = time(NULL);
+    struct tm local;
+    localtime_r(&t, &local);
+    *now = (time_et){ (int32_t)t, 0, 0 };
+    memset(zone, 0, sizeof *zone);
+    zone->Bias = (int32_t)(-local.tm_gmtoff / 60);
+    utf8_to_u16(tzname[0], zone->StandardName, 32);
+    utf8_to_u16(tzname[1], zone->DaylightName, 32);
+    return 1;
+}

@@ -13,8 +13,11 @@ typedef int32_t BOOL32;
 
 typedef struct { uint16_t wYear, wMonth, wDayOfWeek, wDay, wHour, wMinute, wSecond, wMilliseconds; } SYSTEMTIME;
 typedef struct { int32_t time; int16_t ms; int16_t us; } time_et;
+typedef struct { int32_t Bias; char16 StandardName[32]; SYSTEMTIME StandardDate; int32_t StandardBias;
+                 char16 DaylightName[32]; SYSTEMTIME DaylightDate; int32_t DaylightBias; } TIME_ZONE_INFORMATION;
 
 const char *home_path(const char *name);
+char *read_file(const char *path);      /* the whole file, to free; NULL when missing */
 const char *setting(const char *key);
 const char *kv_get(const char *section, const char *key);
 void kv_set(const char *section, const char *key, const char *value);
@@ -31,6 +34,8 @@ void utf8_to_u16(const char *s, char16 *out, size_t cap);
 size_t u16_len(const char16 *s);
 void copy_str(char *out, const char *s, size_t cap);
 int make_dirs(const char *path);
+/* The time now, and this machine's time zone (bias in minutes, UTC = local + bias). */
+int32_t time_and_zone(time_et *now, TIME_ZONE_INFORMATION *zone);
 
 /* Data files of SCADA_HOME with one record a line and fields split by '|' ('#' lines are kept
  * as comments). */

@@ -106,22 +106,7 @@ int32_t Get_System_Time(const char *host, time_et *now)
     return 1;
 }
 
-typedef struct { int32_t Bias; char16 StandardName[32]; SYSTEMTIME StandardDate; int32_t StandardBias;
-                 char16 DaylightName[32]; SYSTEMTIME DaylightDate; int32_t DaylightBias; } TIME_ZONE_INFORMATION;
-
-/* The time and this machine's time zone (bias in minutes, UTC = local + bias). */
-int32_t Get_System_Time_And_TimeZone_Info(const char *host, time_et *now, TIME_ZONE_INFORMATION *zone)
-{
-    time_t t = time(NULL);
-    struct tm local;
-    localtime_r(&t, &local);
-    Get_System_Time(host, now);
-    memset(zone, 0, sizeof *zone);
-    zone->Bias = (int32_t)(-local.tm_gmtoff / 60);
-    utf8_to_u16(tzname[0], zone->StandardName, 32);
-    utf8_to_u16(tzname[1], zone->DaylightName, 32);
-    return 1;
-}
+int32_t Get_System_Time_And_TimeZone_Info(const char *host, time_et *now, TIME_ZONE_INFORMATION *zone) { return time_and_zone(now, zone); }
 
 /* The setting or state "system.ConnectionType.<host>": 0 none, 1 pipe, 2 socket, 3 store, 4 web. */
 int32_t Get_Connection_Type(const char *host) { return kv_int("system.ConnectionType", host, 0); }

@@ -43,6 +43,7 @@ namespace Telrelor.Scada.Replays.DataExport
         {
             var defaultContent = new ContentSettings
             {
+                ChannelsToExport = new List<ChannelRange>(),
                 CustomHeader = "",
                 DataSheet = new DataSheetSettings
                 {
@@ -108,8 +109,8 @@ namespace Telrelor.Scada.Replays.DataExport
             {
                 ChannelListSource = "",
                 ExportChannelSelection = ExportSelection.AllChannels,
-                FromDate = DateTime.MinValue,
-                ToDate = DateTime.MinValue,
+                FromDate = new DateTime(1970, 1, 1),
+                ToDate = new DateTime(1970, 1, 1),
                 UseStartDate = false,
                 UseStopDate = false
             };
