@@ -697,11 +697,14 @@ int32_t MSGetSources(const char *host, char *out)
     return n;
 }
 
-/* Walks a list such as "A,1,2,B,3": calls fn for each token with the channel row or -1. */
-static int channel_walk(const char *list, uint8_t *buf, int (*fn)(table *, int, const char *, uint8_t *), table *t)
+/* Walks a list such as "A,1,2,B,3" into a reply: each source's time, and for each channel what fn
+ * writes from its row (or -1). */
+static int channel_walk(const char *list, uint8_t *buf, int (*fn)(table *, int, const char *, uint8_t *))
 {
     char copy[8192], source[64] = "", id[128];
     int pos = 2;
+    table rows, *t = &rows;
+    table_load(CHANNELS, t);
     copy_str(copy, list, sizeof copy);
     buf[0] = '1';
     for (char *save = NULL, *tok = strtok_r(copy, ",", &save); tok; tok = strtok_r(NULL, ",", &save)) {
@@ -714,6 +717,7 @@ static int channel_walk(const char *list, uint8_t *buf, int (*fn)(table *, int, 
             pos += fn(t, table_find(t, id), id, buf + pos);
         }
     }
+    table_free(t);
     return 1;
 }
 
@@ -755,23 +759,9 @@ static int config_record(table *t, int row, const char *id, uint8_t *p)
     return 216;
 }
 
-int32_t MSGetChannelValues(const char *host, const char *list, uint8_t *buf)
-{
-    table t;
-    table_load(CHANNELS, &t);
-    int r = channel_walk(list, buf, value_record, &t);
-    table_free(&t);
-    return r;
-}
+int32_t MSGetChannelValues(const char *host, const char *list, uint8_t *buf) { return channel_walk(list, buf, value_record); }
 
-int32_t MSGetChannelConfigs(const char *host, const char *list, uint8_t *buf)
-{
-    table t;
-    table_load(CHANNELS, &t);
-    int r = channel_walk(list, buf, config_record, &t);
-    table_free(&t);
-    return r;
-}
+int32_t MSGetChannelConfigs(const char *host, const char *list, uint8_t *buf) { return channel_walk(list, buf, config_record); }
 
 static int32_t channel_text(const uint8_t *config, int32_t index, int field, char16 *out, size_t cap)
 {
