@@ -38,6 +38,10 @@ namespace Security.Tests
                     Assert.True(Directory.Exists(Folder(sample, "ASIA")));
                     Assert.Contains("UP_Administrators_ASIA", Groups(sample));
                     Assert.Contains("UP_Users_ASIA", Groups(sample));
+                    // The reselect finds no node below the root, which stays selected for the next add.
+                    Assert.Same(form.TreeViewUP.Nodes[0], form.TreeViewUP.SelectedNode);
+                    ui.Do(() => form.RegionClick(Menu("Add Region"), null), d => { Type(d, "txtBox_Region", "AFRICA"); Press(d, "btn_Create_Region"); });
+                    Assert.True(Directory.Exists(Folder(sample, "AFRICA")));
                     TreeNode asia = ProgramTests.Node(form, "ASIA");
 
                     ui.Do(() => form.TreeViewUP.SelectedNode = asia);
@@ -96,6 +100,8 @@ namespace Security.Tests
                     CustomerRequests.CustomerGetCompanyLogoDirectory(customer, ref logoDir);
                     Assert.EndsWith("chatLogo.png", logoDir);
                     Assert.Contains("UP_Administrators_Europe_France_Globex", Groups(sample));
+                    // The copies sit beside the customer's LOGGED_DATA, so they are no field or well.
+                    Assert.Empty(ProgramTests.Node(form, "Europe", "France", "Globex").Nodes);
 
                     ui.Do(() => form.TreeViewUP.SelectedNode = ProgramTests.Node(form, "Europe", "France", "Acme"));
                     ui.Do(() => form.Customer_Click(Menu("Edit Customer"), null), d =>

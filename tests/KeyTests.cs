@@ -62,6 +62,11 @@ namespace Security.Tests
                     ui.Do(() => form.GenerateKey_Click(null, null), d => { Press(d, "btnGenerateKey"); Press(d, "btnOK"); });
                     Assert.Equal(2, Keys(form).Length);
                     Assert.Single(Keys(form)[1].SubItems);
+                    ui.Do(() => form.ViewKeys_Click(null, null), d =>
+                    {
+                        Assert.Single(Ui.Field<ListView>(d, "generatedKeys_ListView").Items[1].SubItems);
+                        d.Close();
+                    });
                     form.Close();
                 });
         }
@@ -132,6 +137,7 @@ namespace Security.Tests
                     well = ProgramTests.Node(form, Well);
                     Ui.Call(form, "TreeViewUP_NodeMouseHover", form.TreeViewUP, new TreeNodeMouseHoverEventArgs(well));
                     Assert.Equal("Job Number:J-17\r\nClient:\r\nEngineer:Ann\r\n", well.ToolTipText);
+                    Assert.True(form.TreeViewUP.ShowNodeToolTips);
                     form.Close();
                 });
         }

@@ -56,16 +56,16 @@ namespace Security.Tests
                         Assert.False(Ui.Field<Control>(form, "globalActionsPane").Visible);
                     }
                     Assert.Equal("root\\Europe\\France\\Acme\\North\\W1", form.TreeViewUP.SelectedNode.FullPath);
+                    ui.Do(() => Ui.Call(form, "Refresh_Click"));
+                    Assert.Equal("W1", form.TreeViewUP.SelectedNode.Text);
+                    ui.Do(() => Ui.Call(form, "Back_Click"));
+                    Assert.Equal("North", form.TreeViewUP.SelectedNode.Text);
 
                     ui.Do(() => form.TreeViewUP.SelectedNode = Node(form, "Europe"));
                     Assert.Equal(new[] { "alice" }, Names(form.adminListView));
                     ui.Do(() => form.TreeViewUP.SelectedNode = Node(form, "Europe", "France", "Acme"));
                     Assert.Equal(new[] { "bob" }, Names(Ui.Field<ListView>(form, "userListView")));
 
-                    ui.Do(() => Ui.Call(form, "Back_Click"));
-                    Assert.Equal("France", form.TreeViewUP.SelectedNode.Text);
-                    ui.Do(() => Ui.Call(form, "Refresh_Click"));
-                    Assert.Equal("France", form.TreeViewUP.SelectedNode.Text);
                     ui.Do(() => Ui.Call(form, "Help_Click"));
                     Assert.Contains("Sample Replication Help Documentation.", ui.Messages.Last());
 
@@ -80,16 +80,9 @@ namespace Security.Tests
         {
             using (var sample = new Sample())
             {
-                XDocument accounts = XDocument.Load(sample.Accounts);
-                foreach (XElement group in accounts.Root.Elements("Group"))
-                {
-                    string name = (string)group.Attribute("Name");
-                    if (name == "UP_Administrators" || name == "UP_KeyGen_Administrators")
-                        group.Elements("Member").Where(m => (string)m.Attribute("Name") == "root").Remove();
-                    if (name == "UP_Administrators_Europe_France")
-                        group.Add(new XElement("Member", new XAttribute("Name", "root")));
-                }
-                accounts.Save(sample.Accounts);
+                sample.Member("root", "UP_Administrators", false);
+                sample.Member("root", "UP_KeyGen_Administrators", false);
+                sample.Member("root", "UP_Administrators_Europe_France", true);
 
                 Ui.Run(ui =>
                 {
@@ -105,6 +98,7 @@ namespace Security.Tests
                     Assert.Equal(new[] { "carol", "root" }, Names(form.adminListView).OrderBy(n => n).ToArray());
                     Assert.False(form.generatedKeys_ListView.Visible);
                     Assert.Equal("Acme", Node(form, "Europe", "France", "Acme").Text);
+                    ui.Do(form.SearchUsers, search => { Assert.False(Ui.Field<CheckBox>(search, "chkBoxShowAllUsers").Visible); search.Close(); });
                     form.Close();
                 });
             }
@@ -136,6 +130,11 @@ namespace Security.Tests
                     Assert.Equal("> User Type", monitor.Columns[1].Text);
                     ui.Do(() => Ui.Call(form, "listView3_ColumnClick", monitor, new ColumnClickEventArgs(1)));
                     Assert.Equal(new[] { "alice", "bob" }, Names(monitor));
+
+                    // A new logon shows at the next poll.
+                    Assert.True(Login.UserLoginListRegisterLogin("carol", "Acme", ref error, 256));
+                    ui.Do(() => Ui.Call(form, "timerLoginUsers_Tick"));
+                    Assert.Contains("carol", Names(monitor));
                     form.Close();
                 });
         }

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -54,6 +56,17 @@ namespace Security.Tests
                 text = File.Exists(log) ? File.ReadAllText(log) : "";
             }
             return text;
+        }
+
+        /// <summary>Puts the user in a group of the account store, made if missing, or takes him out.</summary>
+        public void Member(string user, string group, bool member)
+        {
+            XDocument accounts = XDocument.Load(Accounts);
+            XElement element = accounts.Root.Elements("Group").SingleOrDefault(g => (string)g.Attribute("Name") == group);
+            if (element == null) accounts.Root.Add(element = new XElement("Group", new XAttribute("Name", group)));
+            element.Elements("Member").Where(m => (string)m.Attribute("Name") == user).Remove();
+            if (member) element.Add(new XElement("Member", new XAttribute("Name", user)));
+            accounts.Save(Accounts);
         }
 
         static void Copy(string from, string to)

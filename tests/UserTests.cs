@@ -181,6 +181,7 @@ namespace Security.Tests
                     UserProvision_UI form = ProgramTests.Start(ui);
                     ui.Do(form.SearchUsers, search =>
                     {
+                        Assert.True(Ui.Field<CheckBox>(search, "chkBoxShowAllUsers").Visible);
                         ListView users = Ui.Field<ListView>(search, "groupMembers_listView");
                         Assert.Equal(new[] { "alice", "bob", "carol", "root" }, users.Items.Cast<ListViewItem>().Select(i => i.Text).OrderBy(n => n));
                         Type(search, "txtBox_UserName", "ca");

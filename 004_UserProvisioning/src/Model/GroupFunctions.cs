@@ -51,6 +51,11 @@ namespace UserProvisioning.Model
                 else
                 {
                     Directory.CreateDirectory(strFolder);
+                    if (groupType == "Customer")
+                    {
+                        // A customer's fields go in its LOGGED_DATA folder (Utils.AddLoggedDataToPath).
+                        Directory.CreateDirectory(Path.Combine(strFolder, "LOGGED_DATA"));
+                    }
                     foreach (string strType in new[] { config.Administrators, config.Users })
                     {
                         GroupPrincipal newGroup = new GroupPrincipal(context);

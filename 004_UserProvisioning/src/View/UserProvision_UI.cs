@@ -191,7 +191,8 @@ namespace UserProvisioning.View
 
             this._nodeList = this._nodes.GetNodeList();
 
-            // Raises AfterSelect for the root before its PermissionLevel is checked below.
+            // UpdateTreeView has already selected the root, and its AfterSelect ran before the
+            // root's PermissionLevel is checked below.
             this.SelectNode(0);
 
             if ((this._nodeList[this.TreeViewUP.SelectedNode.Text] as Group).PermissionLevel.Equals("1"))
@@ -331,8 +332,9 @@ namespace UserProvisioning.View
 
         
         /// <summary>
-        /// Clearing drops the selection and every node's menu, so callers restore the selection by
-        /// Name afterwards. _nodeList is refreshed last so its FullPath keys match the new nodes.
+        /// Clearing drops the selection and every node's menu. _nodeList is refreshed so its
+        /// FullPath keys match the new nodes, then the top node is selected, so that a caller that
+        /// restores the selection by Name and finds nothing leaves the root selected.
         /// </summary>
         private void UpdateTreeView()
         {
@@ -357,6 +359,7 @@ namespace UserProvisioning.View
             this.TreeViewUP.Refresh();
 
             this._nodeList = this._nodes.GetNodeList();
+            this.TreeViewUP.SelectedNode = this.TreeViewUP.TopNode;
             Cursor.Current = Cursors.Default;
         }
 
@@ -379,9 +382,9 @@ namespace UserProvisioning.View
             //makes sure tree is updated if folder has been removed outwith UI
             string selectedGroup = (this._nodeList[e.Node.FullPath] as Group).NodePath;
             
-            // Rebuilding clears the selection, so the handler stops here instead of filling panes
-            // for a node that no longer exists. A node missing from _nodeList throws on the lookup
-            // above.
+            // Rebuilding selects the top node, whose own AfterSelect fills the panes, so the handler
+            // stops here instead of filling them for a node that no longer exists. A node missing
+            // from _nodeList throws on the lookup above.
             if (!Directory.Exists(selectedGroup))
             {
                 this.UpdateTreeView();
@@ -869,17 +872,15 @@ namespace UserProvisioning.View
 
         private void SetRefreshedNode(TreeNode treeNode, string strSelectedNode)
         {
+            /* Highlight the node itself, a well with no children too. */
+            if (treeNode.Name == strSelectedNode) {
+                TreeViewUP.SelectedNode = treeNode;
+                TreeViewUP.SelectedNode.Expand();
+            }
+
             // Print each node recursively.
             foreach (TreeNode tn in treeNode.Nodes)
             {
-
-                /* Highlight the parent node if one of its child nodes
-                has been modified. */
-                if (treeNode.Name == strSelectedNode) {
-                    TreeViewUP.SelectedNode = treeNode;
-                    TreeViewUP.SelectedNode.Expand();
-                }
-
                 SetRefreshedNode(tn, strSelectedNode);
             }
         }
@@ -2354,9 +2355,8 @@ namespace UserProvisioning.View
 
         /// <summary>
         /// Polled by timerLoginUsers every 1000 ms while the User Monitoring tab holds focus. The
-        /// first call always redraws. Later calls redraw only when Except finds an earlier entry
-        /// missing from the new list, using the entry type's default equality. An entry that
-        /// appears only in the new list does not by itself trigger a redraw.
+        /// first call always redraws. Later calls redraw when Except finds an entry of either list
+        /// missing from the other, using the entry type's default equality.
         /// </summary>
         private void processUsersList()
         {
@@ -2368,8 +2368,8 @@ namespace UserProvisioning.View
             }
             else
             {
-                //If the count of entries missing from previous is larger than 1 updated the monitoring list (different count means  there's an add or subtraction)
-                if (allUsersPrevious.Except(allUsersUpdatedList).Count() > 0)
+                //If an entry is missing from either list updated the monitoring list (there's an add or subtraction)
+                if (allUsersPrevious.Except(allUsersUpdatedList).Count() > 0 || allUsersUpdatedList.Except(allUsersPrevious).Count() > 0)
                     updateUserMonitoringList();
             }
             // The new list becomes the baseline even when no redraw happened.
@@ -2822,6 +2822,7 @@ namespace UserProvisioning.View
             this.TreeViewUP.LineColor = System.Drawing.Color.DimGray;
             this.TreeViewUP.Location = new System.Drawing.Point(3, 3);
             this.TreeViewUP.Name = "TreeViewUP";
+            this.TreeViewUP.ShowNodeToolTips = true;
             this.TreeViewUP.SelectedImageIndex = 1;
             this.TreeViewUP.Size = new System.Drawing.Size(272, 619);
             this.TreeViewUP.TabIndex = 0;

@@ -166,9 +166,9 @@ namespace UserProvisioning.View
                 itemCollection.Text = keyName;
                 if (keyName != null)
                 {
-                    // Status -1 gets no expiry subitem and no colour. That is why extendKey_Click
-                    // can find SubItems[1] missing.
-                    if (keyStatus!= -1)
+                    // A key without expiry (flag 0) gets no expiry subitem and no colour. That is
+                    // why extendKey_Click can find SubItems[1] missing.
+                    if (keyStatus!= 0)
                     {
                         // Shown as day/month/year with no zero padding, for example 5/3/ followed
                         // by the year. extendKey_Click passes this text to dialog_ExtendKeyGen, so

@@ -53,9 +53,10 @@ namespace UserProvisioning.View
             InitializeComponent();
             m_bGlobalAdmin = bGlobalAdmin;
 
-            // For a global admin the checkbox is hidden and starts unchecked, so the list comes
-            // from the accessible-users query.
-            if (m_bGlobalAdmin)
+            // The option to list every local system user is offered only to global admins; for
+            // the others it is hidden and unchecked, so the list comes from the accessible-users
+            // query.
+            if (!m_bGlobalAdmin)
             {
                 this.chkBoxShowAllUsers.Visible = false;
             }
