@@ -54,6 +54,7 @@ namespace Security.Tests
             {
                 Assert.True(User_Query.Utils.CheckUserAlreadyAdminOfGroup("Europe_France", "Administrators", "alice"));
                 Assert.True(User_Query.Utils.CheckUserAlreadyAdminOfGroup("Europe_France_Acme", "Users", "carol"));
+                Assert.True(User_Query.Utils.CheckUserAlreadyAdminOfGroup("Europe_Spain", "Users", "root"));
                 Assert.False(User_Query.Utils.CheckUserAlreadyAdminOfGroup("Europe", "Administrators", "carol"));
             }
         }

@@ -41,6 +41,8 @@ namespace Security.Tests
                 string user = "";
                 Assert.True(ChatArchive.GetChatArchiveEntryUser(second, ref user, 33));
                 Assert.Equal("bob", user);
+                Assert.True(ChatArchive.GetChatArchiveEntryUser(first, ref user, 3));
+                Assert.Equal("al", user);
                 Assert.InRange(ChatArchive.GetChatArchiveEntryTime(first), (int)Common.DateTimeToTimeet(DateTime.UtcNow) - 60, (int)Common.DateTimeToTimeet(DateTime.UtcNow) + 60);
                 Assert.Equal(0, ChatArchive.GetChatArchiveEntryNumberofAttachments(first));
                 Assert.Equal(1, ChatArchive.GetChatArchiveEntryNumberofAttachments(second));
@@ -137,7 +139,6 @@ namespace Security.Tests
                 Assert.True(read.Content.DataSheet.ColumnHeaders.ExportTags);
                 Assert.Equal(ExportSelection.AllChannels, read.Source.ExportChannelSelection);
 
-                File.Copy(mec.Replace('\\', '/'), Path.Combine(sample.Home, "replay_options", "site.webhmi.mec"));
                 string log = Path.Combine(sample.Home, "logs", "W1.log");
                 string exported = Store.DefaultDataExport(log);
                 string[] rows = File.ReadAllLines(exported);

@@ -91,6 +91,7 @@ namespace Security.Tests
                         Press(d, "btnOK");
                     });
                     Assert.EndsWith("/2033", Keys(form).Single().SubItems[1].Text);
+                    Assert.Contains("Expiry=2033", File.ReadAllText(Path.Combine(WellFolder(sample), key + ".krl")));
                     Assert.NotEqual(System.Drawing.Color.Orange.ToArgb(), Keys(form).Single().ForeColor.ToArgb());
 
                     Focus(form, key);
@@ -100,6 +101,29 @@ namespace Security.Tests
                     Assert.False(File.Exists(Path.Combine(WellFolder(sample), key + ".krl")));
                     form.Close();
                 });
+        }
+
+        [Fact]
+        public void KeyOfARunningJobStaysForACustomerAdministrator()
+        {
+            using (var sample = new Sample())
+            {
+                sample.Member("root", "UP_Administrators", false);
+                sample.Member("root", "UP_Administrators_Europe_France_Acme", true);
+                var never = new Common.SYSTEMTIME(DateTime.Now);
+                string key = Replication.CreateSubscriberLoggerKey(".", WellFolder(sample), "", false, ref never);
+                Ui.Run(ui =>
+                {
+                    UserProvision_UI form = ProgramTests.Start(ui);
+                    ui.Do(() => form.TreeViewUP.SelectedNode = ProgramTests.Node(form, Well));
+                    ui.Do(() => Ui.Call(form, "Start_Click"));
+                    Focus(form, key);
+                    ui.Do(() => Ui.Call(form, "DeleteKey_Click"));
+                    Assert.Contains("job is still active", ui.Messages.Last());
+                    Assert.Equal(key, Keys(form).Single().Text);
+                    form.Close();
+                });
+            }
         }
 
         [Fact]

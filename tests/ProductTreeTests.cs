@@ -32,6 +32,23 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void PlaceholderParentsHaveTheFoldersOfTheirGroups()
+        {
+            using (var sample = new Sample())
+            {
+                // W1 brings placeholders Europe, France, Acme and North; Beta then brings Spain
+                // under the placeholder Europe.
+                Directory.CreateDirectory(Path.Combine(sample.Root, "Europe", "Spain", "Beta"));
+                sample.Member("bob", "UP_Users_Europe_France_Acme", false);
+                sample.Member("bob", "UP_Users_Europe_France_Acme_North_W1", true);
+                sample.Member("bob", "UP_Users_Europe_Spain_Beta", true);
+                XElement region = User_Query.UserTree.GetTreeData("bob").Root.Element("Region");
+                Assert.Equal(Path.Combine(sample.Root, "Europe", "France", "Acme", "LOGGED_DATA", "North"), region.Descendants("Field").Single().Element("Path").Value);
+                Assert.Equal(Path.Combine(sample.Root, "Europe", "Spain"), region.Elements("Country").Single(c => c.Element("Name").Value == "Spain").Element("Path").Value);
+            }
+        }
+
+        [Fact]
         public void CustomerUserLimitIsStoredAndCannotFallBelowTheMembers()
         {
             using (var sample = new Sample())

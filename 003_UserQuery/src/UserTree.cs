@@ -103,8 +103,7 @@ namespace User_Query
                         string[] strSplit = SplitPath(strGroupPath);
                        
                         // Ancestors are looked up by their Name text. When none exists, a
-                        // placeholder chain is created from product root paths joined with the
-                        // split names.
+                        // placeholder chain is created, each with the folder of its own group.
                         var reg = from XElement el in elementRoot.Elements("Region") where el.Element("Name").Value.Equals(strSplit[0]) select el;
                         foreach (XElement regionEl in reg)
                         { 
@@ -146,11 +145,7 @@ namespace User_Query
                                                 // name.
                                                 if (asset.Count() == 0)
                                                 { 
-                                                    // This builds the placeholder asset folder path
-                                                    // directly from the product root and the asset name
-                                                    // alone. It does not include the region, country or
-                                                    // customer segments.
-                                                    XElement newEl = new XElement(CreateNode(4, new System.IO.DirectoryInfo(Replication.GetReplicationProductRoot(".") + "\\" + strSplit[3]), 2));
+                                                    XElement newEl = new XElement(CreateNode(4, PlaceholderDir(strSplit, 4), 2));
                                                     customerEl.Add(newEl);
                                                     newEl.Add(childToAdd);
                                                 }
@@ -159,7 +154,7 @@ namespace User_Query
 
                                         if (cus.Count() == 0)
                                         { 
-                                            XElement newEl = new XElement(CreateNode(3, new System.IO.DirectoryInfo(Replication.GetReplicationProductRoot(".") + "\\" + strSplit[2]), 2));
+                                            XElement newEl = new XElement(CreateNode(3, PlaceholderDir(strSplit, 3), 2));
                                             countryEl.Add(newEl);
                                             if (nLevel == 4)
                                             {
@@ -167,7 +162,7 @@ namespace User_Query
                                             }
                                             if (nLevel > 4)
                                             { 
-                                                XElement chldEl = new XElement(CreateNode(4, new System.IO.DirectoryInfo(Replication.GetReplicationProductRoot(".") + "\\" + strSplit[3]), 2));
+                                                XElement chldEl = new XElement(CreateNode(4, PlaceholderDir(strSplit, 4), 2));
                                                 newEl.Add(chldEl);
                                                 chldEl.Add(childToAdd);
                                             }
@@ -177,7 +172,7 @@ namespace User_Query
 
                                 if (count.Count() == 0)
                                 {
-                                    XElement newEl = new XElement(CreateNode(2, new System.IO.DirectoryInfo(Replication.GetReplicationProductRoot(".") + "\\" + strSplit[1]), 2));
+                                    XElement newEl = new XElement(CreateNode(2, PlaceholderDir(strSplit, 2), 2));
                                     regionEl.Add(newEl);
                                     if (nLevel == 3)
                                     {
@@ -185,7 +180,7 @@ namespace User_Query
                                     }
                                     if (nLevel > 3)
                                     {
-                                        XElement chldEl = new XElement(CreateNode(3, new System.IO.DirectoryInfo(Replication.GetReplicationProductRoot(".") + "\\" + strSplit[2]), 2));
+                                        XElement chldEl = new XElement(CreateNode(3, PlaceholderDir(strSplit, 3), 2));
                                         newEl.Add(chldEl);
                                         if (nLevel == 4)
                                         {
@@ -193,7 +188,7 @@ namespace User_Query
                                         }
                                         if (nLevel > 4)
                                         {
-                                            XElement chEl = new XElement(CreateNode(4, new System.IO.DirectoryInfo(Replication.GetReplicationProductRoot(".") + "\\" + strSplit[3]), 2));
+                                            XElement chEl = new XElement(CreateNode(4, PlaceholderDir(strSplit, 4), 2));
                                             chldEl.Add(chEl);
                                             chEl.Add(childToAdd); 
                                         }
@@ -206,20 +201,14 @@ namespace User_Query
                         // down to the group's parent and then attached under the root.
                         if (reg.Count() == 0)
                         {
-                            // Here the placeholder path is built cumulatively as
-                            // root\region\country\customer\asset, which differs from the
-                            // single-segment paths used in the branches above.
-                            string strrootPath = Replication.GetReplicationProductRoot(".") + "\\" + strSplit[0];
-
-                            XElement newEl = new XElement(CreateNode(1, new System.IO.DirectoryInfo(strrootPath), 2));
+                            XElement newEl = new XElement(CreateNode(1, PlaceholderDir(strSplit, 1), 2));
                             if (nLevel == 2)
                             {
                                 newEl.Add(childToAdd);
                             }
                             if (nLevel > 2)
                             {
-                                strrootPath = strrootPath + "\\" + strSplit[1];
-                                XElement childEl = new XElement(CreateNode(2, new System.IO.DirectoryInfo(strrootPath), 2));
+                                XElement childEl = new XElement(CreateNode(2, PlaceholderDir(strSplit, 2), 2));
                                 newEl.Add(childEl);
                                 if (nLevel == 3)
                                 {
@@ -227,8 +216,7 @@ namespace User_Query
                                 }
                                 if (nLevel > 3)
                                 {
-                                    strrootPath = strrootPath + "\\" + strSplit[2];
-                                    XElement grandchildEl = new XElement(CreateNode(3, new System.IO.DirectoryInfo(strrootPath), 2));
+                                    XElement grandchildEl = new XElement(CreateNode(3, PlaceholderDir(strSplit, 3), 2));
                                     childEl.Add(grandchildEl);
                                     if (nLevel == 4)
                                     {
@@ -236,8 +224,7 @@ namespace User_Query
                                     }
                                     if (nLevel > 4)
                                     {
-                                        strrootPath = strrootPath + "\\" + strSplit[3];
-                                        XElement newgrandchildEl = new XElement(CreateNode(4, new System.IO.DirectoryInfo(strrootPath), 2));
+                                        XElement newgrandchildEl = new XElement(CreateNode(4, PlaceholderDir(strSplit, 4), 2));
                                         grandchildEl.Add(newgrandchildEl);
                                         newgrandchildEl.Add(childToAdd);
                                     }
@@ -252,6 +239,15 @@ namespace User_Query
             }
             
             return xDocumentTree;
+        }
+
+        /// <summary>
+        /// The folder of the placeholder parent for the first nCount names of a split group name,
+        /// from its group name as the real nodes' folders are, so with LOGGED_DATA for the assets.
+        /// </summary>
+        static System.IO.DirectoryInfo PlaceholderDir(string[] strSplit, int nCount)
+        {
+            return new System.IO.DirectoryInfo(Utils.GetPathFromGroupName("UP_Users_" + string.Join("_", strSplit, 0, nCount)));
         }
 
         /// <summary>

@@ -46,7 +46,7 @@ namespace User_Query
 
         /// <summary>
         /// Returns true when any of the user's UP groups already grants access that covers the
-        /// given group. A group can match as UP_Administrator, as any group whose name is contained
+        /// given group. A group can match as UP_Administrators, as any group whose name is contained
         /// in the requested hierarchical name, or, for Users requests, as an admin group whose
         /// sub-path appears in groupName.
         /// </summary>
@@ -61,7 +61,7 @@ namespace User_Query
                 // These groups are skipped so they never count as covering access.
                 if (group.Name.StartsWith("UP_") && !group.Name.Equals("UP_HIDDEN") && !group.Name.Equals("UP_NonGlobal_Administrators") && !group.Name.Equals("UP_KeyGen_Administrators"))
                 {
-                    if (group.Name.Equals("UP_Administrator"))
+                    if (group.Name.Equals("UP_Administrators"))
                     {
                         isAlready = true;
                         break;

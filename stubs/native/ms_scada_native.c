@@ -222,21 +222,29 @@ static int key_in(const key_info *k, const char *dir)
     return strcmp(k->dir, want) == 0;
 }
 
+/* The key's file in its folder, written on create and again on extend. */
+static int write_key_file(const char *name, const key_info *k)
+{
+    char file[4200];
+    snprintf(file, sizeof file, "%s/%s.krl", k->dir, name);
+    FILE *f = fopen(file, "w");
+    if (!f) return 0;
+    fprintf(f, "Key=%s\r\nFolder=%s\r\nExpiry=%s\r\n", name, k->dir, k->expires ? write_systemtime(&k->expiry) : "");
+    fclose(f);
+    return 1;
+}
+
 const char *Create_Subscriber_Logger_Key(const char *server, const char *dir, const char *db, BOOL32 expiry, SYSTEMTIME *date)
 {
     key_info k = { 0 };
-    char name[64], file[4200];
+    char name[64];
     k.number = kv_int("counter", "key", 0) + 1;
     kv_set_int("counter", "key", k.number);
     copy_str(k.dir, norm_path(dir), sizeof k.dir);
     k.expires = expiry != 0;
     if (k.expires && date) k.expiry = *date;
     snprintf(name, sizeof name, "KEY%06d", k.number);
-    snprintf(file, sizeof file, "%s/%s.krl", k.dir, name);
-    FILE *f = fopen(file, "w");
-    if (!f) return NULL;
-    fprintf(f, "Key=%s\r\nFolder=%s\r\nExpiry=%s\r\n", name, dir, k.expires ? write_systemtime(&k.expiry) : "");
-    fclose(f);
+    if (!write_key_file(name, &k)) return NULL;
     write_key(name, &k);
     return keep(name);
 }
@@ -278,16 +286,29 @@ BOOL32 Extend_Subscriber_Logger_Key(const char *server, const char *name, SYSTEM
     k.expires = 1;
     k.expiry = *date;
     write_key(name, &k);
+    write_key_file(name, &k);
     return 1;
 }
 
-/* 1 deleted, 0 the key's job is still running (its folder's logger started and the key valid),
- * -1 no such key. */
+typedef struct { const char *dir; int running; } job_walk;
+
+/* A logger started in the key's folder or in any folder below it, such as a well's JOB INFO. */
+static void running_job(const char *folder, const char *value, void *arg)
+{
+    job_walk *w = arg;
+    size_t n = strlen(w->dir);
+    if (atoi(value) && !strncmp(folder, w->dir, n) && (folder[n] == 0 || folder[n] == '/')) w->running = 1;
+}
+
+/* 1 deleted, 0 the key's job is still running (a logger started in its folder or below and the
+ * key valid), -1 no such key. */
 int32_t Delete_Subscriber_Logger_Key(const char *server, const char *name)
 {
     key_info k;
     if (!read_key(name, &k)) return -1;
-    if (kv_int("loggerstatus", k.dir, 0) && !key_expired(&k)) return 0;
+    job_walk w = { k.dir, 0 };
+    kv_each("loggerstatus", running_job, &w);
+    if (w.running && !key_expired(&k)) return 0;
     kv_del("key", name);
     return 1;
 }

@@ -283,11 +283,10 @@ namespace Telrelor.Scada.ChatArchive
 
     public static bool GetChatArchiveEntryUser (string entryText, ref string username, UInt32 userSize)
     {
-      // The buffer capacity follows userSize, but the size passed to the native side is fixed at
-      // 33 characters.
+      // The buffer holds userSize characters and the terminator, and the native side is told userSize.
       System.Text.StringBuilder localUser = new System.Text.StringBuilder(Convert.ToInt32(userSize)+1);
 
-      UInt64 localSize = 33;
+      UInt64 localSize = userSize;
 
       bool ret = Get_Chat_Archive_Entry_User(entryText,localUser,ref localSize);
 
