@@ -21,9 +21,11 @@ namespace Security.Tests
             using (var sample = new Sample())
             {
                 string names = "", error = "";
-                uint[] offsets = new uint[2];
+                uint[] offsets = null;
                 byte[] report = Encoding.ASCII.GetBytes("pressure report");
+                // No offsets array is wanted for an entry without attachments.
                 ChatArchive.StoreChatArchiveEntry("W1", "Europe\\France", "chat", 1, "Valve closed", "alice", 0, "", new ulong[0], new byte[0], ref names, 256, ref offsets, ref error, 256);
+                offsets = new uint[2];
                 ChatArchive.StoreChatArchiveEntry("W1", "Europe\\France", "chat", 1, "See the report\nattached", "bob", 1, "report.txt", new ulong[] { (ulong)report.Length }, report, ref names, 256, ref offsets, ref error, 256);
                 Assert.StartsWith("report.txt", names);
 
@@ -112,7 +114,8 @@ namespace Security.Tests
                 Assert.Equal(1796000120, times[1].time);
                 Assert.Equal(new[] { 43.0f, 61.5f, 44.5f, 62.0f, 41.0f, 62.5f }, values.Take(6));
 
-                var groups = new Common.time_et_open_close[2];
+                var groups = new Common.time_et_open_close[3];
+                groups[2].close_time.time = 7;
                 var ranges = new Common.fvalue_open_close[2];
                 string list = "A,1";
                 var updated = new Common.time_et();
@@ -121,6 +124,7 @@ namespace Security.Tests
                 Assert.Equal(new[] { 42.5f, 43.0f, 42.5f, 43.0f }, new[] { ranges[0].open_value, ranges[0].close_value, ranges[0].min_value, ranges[0].max_value });
                 Assert.Equal(41.0f, ranges[1].min_value);
                 Assert.Equal(1796000180, groups[1].close_time.time);
+                Assert.Equal(7, groups[2].close_time.time);
 
                 Assert.Equal(new[] { "wellhead" }, Store.GetChannelLists(log));
             }

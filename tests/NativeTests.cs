@@ -48,6 +48,12 @@ namespace Security.Tests
                 Assert.Equal(1, AlarmRequest.SetAlarmUnMask(".", "A,1", ""));
                 Assert.Equal(0u, Alarms()[0].alm_struct.masked);
 
+                // Two alarms match, but the array holds one.
+                var criteria = new AlarmRequest.MS_SELECTION_CRITERIA { index_range = new AlarmRequest.INDEX_RANGE { start_index = 0, end_index = 9 } };
+                var one = new AlarmRequest.MS_CLIENT_ALARM[1];
+                Assert.Equal(1, AlarmRequest.GetAlarms(".", ref criteria, "PD", new AlarmRequest.ALARM_DATA_OPTIONS(), ref one));
+                Assert.Equal("A", one[0].alm_struct.name);
+
                 // Only B,1 is acknowledged and no longer active.
                 Assert.Equal(1, AlarmRequest.CancelAlarmCommon("."));
                 Assert.Equal("A", Alarms().Single().alm_struct.name);
@@ -85,14 +91,20 @@ namespace Security.Tests
                 float[] block = new float[2];
                 Assert.Equal(2, Channels.RemReadAn(".", "A", 1, 2, ref block));
                 Assert.Equal(new[] { 42.5f, 70.5f }, block);
-                float one = 12f;
-                Channels.RemWriteAn(".", "A", 1, 1, ref one);
+                float[] pair = { 12f, 71f };
+                Assert.Equal(2, Channels.RemWriteAn(".", "A", 1, 2, ref pair));
                 var config = new MS_CHAN_CONFIG();
                 Channels.RemReadConfig(".", "B", 1, 1, ref config);
                 Assert.Equal("Main valve", config.desc);
+                var configs2 = new MS_CHAN_CONFIG[2];
+                Assert.Equal(2, Channels.RemReadConfig(".", "A", 1, 2, ref configs2));
+                Assert.Equal(new[] { "PT101", "TT102" }, configs2.Select(c => c.tag));
                 values.Clear();
                 Channels.GetChannelValues(".", "A,1", ref times, ref status, ref values);
                 Assert.Equal(12f, values.Single());
+                values.Clear();
+                Channels.GetChannelValues(".", "A,2", ref times, ref status, ref values);
+                Assert.Equal(71f, values.Single());
             }
         }
 
@@ -107,11 +119,15 @@ namespace Security.Tests
                 Assert.True(Login.UserLoginListIsUserLoggedIn("bob"));
                 Assert.True(Login.UserLoginListRegisterLogout("bob"));
                 Assert.False(Login.UserLoginListIsUserLoggedIn("bob"));
+                Assert.Equal(new[] { "alice" }, Login.UserLoginListGetAllActive().Select(u => u.szUser));
                 Assert.False(Login.UserLoginListRegisterLogout("carol"));
                 Assert.Equal(new[] { "alice", "bob" }, Login.UserLoginListGetAll().Select(u => u.szUser));
-                Login.USER_LOGIN_LIST_ENTRY active = Login.UserLoginListGetAllActive().Single();
-                Assert.Equal("alice", active.szUser);
-                Assert.Equal("alice@example.org", active.szUserDesc);
+                // bob logs in again after his logout and is active again.
+                Assert.True(Login.UserLoginListRegisterLogin("bob", "Acme", ref error, 256));
+                Login.USER_LOGIN_LIST_ENTRY[] active = Login.UserLoginListGetAllActive().ToArray();
+                Assert.Equal(new[] { "alice", "bob" }, active.Select(u => u.szUser));
+                Assert.Equal("alice@example.org", active[0].szUserDesc);
+                Assert.True(active[1].bLoggedOut);
             }
         }
 

@@ -474,14 +474,6 @@ typedef struct {
 
 int32_t User_Login_List_Get_Max_Size(void) { return kv_int("product", "LoginListMaxSize", 100); }
 
-BOOL32 User_Login_List_Register_Login(const char16 *user, const char16 *company, char16 *error, uint32_t errorSize)
-{
-    char buf[1024];
-    snprintf(buf, sizeof buf, "%s|1|%ld|0|0", u16_to_utf8(company), (long)time(NULL));
-    kv_set("login", u16_to_utf8(user), buf);
-    return 1;
-}
-
 static int read_login(const char *value, char *company, size_t cap, long *in, int *out, long *outTime)
 {
     const char *bar = strchr(value, '|');
@@ -494,6 +486,20 @@ static int read_login(const char *value, char *company, size_t cap, long *in, in
     return loggedIn;
 }
 
+/* A new login keeps whether and when the user last logged out. */
+BOOL32 User_Login_List_Register_Login(const char16 *user, const char16 *company, char16 *error, uint32_t errorSize)
+{
+    char buf[1024], old[512];
+    const char *name = u16_to_utf8(user), *v;
+    long in = 0, outTime = 0;
+    int out = 0;
+    const char *companyText = u16_to_utf8(company);
+    if ((v = kv_get("login", name))) read_login(v, old, sizeof old, &in, &out, &outTime);
+    snprintf(buf, sizeof buf, "%s|1|%ld|%d|%ld", companyText, (long)time(NULL), out, outTime);
+    kv_set("login", name, buf);
+    return 1;
+}
+
 BOOL32 User_Login_List_Register_Logout(const char16 *user)
 {
     const char *name = u16_to_utf8(user);
@@ -502,7 +508,7 @@ BOOL32 User_Login_List_Register_Logout(const char16 *user)
     long in = 0, outTime = 0;
     int out = 0;
     if (!v || !read_login(v, company, sizeof company, &in, &out, &outTime)) return 0;
-    snprintf(buf, sizeof buf, "%s|1|%ld|1|%ld", company, in, (long)time(NULL));
+    snprintf(buf, sizeof buf, "%s|0|%ld|1|%ld", company, in, (long)time(NULL));
     kv_set("login", name, buf);
     return 1;
 }
@@ -513,7 +519,7 @@ BOOL32 User_Login_List_Is_User_Logged_In(const char16 *user)
     char company[512];
     long in = 0, outTime = 0;
     int out = 0;
-    return v && read_login(v, company, sizeof company, &in, &out, &outTime) && !out;
+    return v && read_login(v, company, sizeof company, &in, &out, &outTime);
 }
 
 /* The user's description from the account store (ACCOUNT_STORE), which holds the e-mail. */
@@ -822,19 +828,17 @@ int32_t Set_Channel_Value(const char *server, const char *channel, double value)
 
 int32_t Set_Channel_String(const char *server, const char *channel, const char16 *desc) { return channel_set(channel, 2, u16_to_utf8(desc)); }
 
-/* Block reads and writes of prefix,first..last. A single channel (first == last) is passed as a
- * pointer to the value, a range as a pointer to the array's pointer. */
+/* Block reads and writes of prefix,first..last into or from an array of last - first + 1 items
+ * (a single channel is a one-item array). */
 typedef struct { uint32_t f[13]; } MS_D_STATUS;
 typedef struct { char tag[16]; char desc[33]; int32_t type; uint32_t enabled; uint8_t rest[356]; } MS_CHAN_CONFIG;
-
-static void *block(void *values, uint32_t first, uint32_t last) { return first == last ? values : *(void **)values; }
 
 static int32_t rem_block(const char *prefix, uint32_t first, uint32_t last, void *values, int write, int kind)
 {
     table t;
     table_load(CHANNELS, &t);
     int n = 0;
-    uint8_t *p = block(values, first, last);
+    uint8_t *p = values;
     for (uint32_t i = first; i <= last; i++, n++) {
         char id[128];
         snprintf(id, sizeof id, "%s,%u", prefix, i);

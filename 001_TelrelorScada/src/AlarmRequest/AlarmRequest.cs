@@ -14,8 +14,8 @@ namespace Telrelor.Scada.AlarmRequest;
 /// </summary>
 public class AlarmRequest {
     /// <summary>
-    /// Upper bound for alarm entries. The shown methods never read it; GetAlarms sizes its native
-    /// buffer from the caller's array length instead.
+    /// Upper bound for alarm entries that the native side writes in one call; GetAlarms sizes its
+    /// native buffer for at least this many.
     /// </summary>
     public const int ALM_MAX = 200;
     /// <summary>
@@ -246,14 +246,16 @@ public class AlarmRequest {
         ALARM_DATA_OPTIONS options,
         ref MS_CLIENT_ALARM[] alarms) {
         int size = 0;
-        // Buffer bytes = record size × array length × 8 (the size of long). For example, 10 slots
-        // of a 1,000-byte record give 80,000 bytes, far more than the 10,000 the records need.
-        IntPtr incomingAlarms = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(MS_CLIENT_ALARM)) * alarms.Length * Marshal.SizeOf(typeof(long)));
+        // The native side is not told the buffer size, so the buffer holds as many records as it
+        // may write (ALM_MAX), or the caller's array length if that is more.
+        IntPtr incomingAlarms = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(MS_CLIENT_ALARM)) * Math.Max(alarms.Length, ALM_MAX));
 
         try {
             // The native side writes records into incomingAlarms and may update selCriteria and
             // options through their references.
-            size = Get_Alarms(".", ref selCriteria, "PD", ref options, incomingAlarms);
+            size = Get_Alarms(server, ref selCriteria, sortOrder, ref options, incomingAlarms);
+            // Only as many records as the caller's array holds are copied and counted.
+            size = Math.Min(size, alarms.Length);
             for (int i = 0; i < size; i++) {
                 IntPtr alarmPtr;
                 // Pointer arithmetic goes through a 64-bit integer in a 64-bit process and a
@@ -268,13 +270,15 @@ public class AlarmRequest {
                 alarms[i] = (MS_CLIENT_ALARM)Marshal.PtrToStructure(alarmPtr, typeof(MS_CLIENT_ALARM));
             }
         } catch (TypeLoadException e1) {
+            // A missing or unloadable native library reaches the caller, not a count of 0.
             string eMsg = e1.Message;
+            throw;
         } catch (BadImageFormatException e2) {
             string eMsg = e2.Message;
+            throw;
+        } finally {
+            Marshal.FreeHGlobal(incomingAlarms);
         }
-        // Freed outside the try block. Any exception other than the two caught above leaves before
-        // this line and leaks the buffer.
-        Marshal.FreeHGlobal(incomingAlarms);
         
         return size;
     }

@@ -50,30 +50,31 @@ namespace Telrelor.Scada.Channels
         public static extern int rem_read_an([MarshalAs(UnmanagedType.LPStr)] string server, [MarshalAs(UnmanagedType.LPStr)] string prefix, [MarshalAs(UnmanagedType.U4)] int first, [MarshalAs(UnmanagedType.U4)] int last, ref float lpValues);
         /// <summary>
         /// This overload shares its entry point with the single-value form above. The array form is
-        /// for reading a range from first to last.
+        /// for reading a range from first to last; the array goes to the native side as a pointer
+        /// to its first element, like the single value, not by ref.
         /// </summary>
         [DllImport("ms_scada_native.dll", CharSet = CharSet.Ansi, SetLastError = true, EntryPoint = "rem_read_an", CallingConvention = CallingConvention.Cdecl)]
-        private static extern int rem_read_an([MarshalAs(UnmanagedType.LPStr)] string server, [MarshalAs(UnmanagedType.LPStr)] string prefix, [MarshalAs(UnmanagedType.U4)] int first, [MarshalAs(UnmanagedType.U4)] int last, [In][Out][MarshalAs(UnmanagedType.LPArray)] ref float[] lpValues);
+        private static extern int rem_read_an([MarshalAs(UnmanagedType.LPStr)] string server, [MarshalAs(UnmanagedType.LPStr)] string prefix, [MarshalAs(UnmanagedType.U4)] int first, [MarshalAs(UnmanagedType.U4)] int last, [In][Out][MarshalAs(UnmanagedType.LPArray)] float[] lpValues);
         [DllImport("ms_scada_native.dll", CharSet = CharSet.Ansi, SetLastError = true, EntryPoint = "rem_read_stat", CallingConvention = CallingConvention.Cdecl)]
-        private static extern int rem_read_stat([MarshalAs(UnmanagedType.LPStr)] string server, [MarshalAs(UnmanagedType.LPStr)] string prefix, [MarshalAs(UnmanagedType.U4)] int first, [MarshalAs(UnmanagedType.U4)] int last, [In][Out][MarshalAs(UnmanagedType.LPArray)] ref MS_D_STATUS[] vb_dig);
+        private static extern int rem_read_stat([MarshalAs(UnmanagedType.LPStr)] string server, [MarshalAs(UnmanagedType.LPStr)] string prefix, [MarshalAs(UnmanagedType.U4)] int first, [MarshalAs(UnmanagedType.U4)] int last, [In][Out][MarshalAs(UnmanagedType.LPArray)] MS_D_STATUS[] vb_dig);
         [DllImport("ms_scada_native.dll", CharSet = CharSet.Ansi, SetLastError = true, EntryPoint = "rem_read_stat", CallingConvention = CallingConvention.Cdecl)]
         private static extern int rem_read_stat([MarshalAs(UnmanagedType.LPStr)] string server, [MarshalAs(UnmanagedType.LPStr)] string prefix, [MarshalAs(UnmanagedType.U4)] int first, [MarshalAs(UnmanagedType.U4)] int last, [In][Out] ref MS_D_STATUS vb_dig);
         [DllImport("ms_scada_native.dll", CharSet = CharSet.Ansi, SetLastError = true, EntryPoint = "rem_read_config", CallingConvention = CallingConvention.Cdecl)]
-        private static extern int rem_read_config([MarshalAs(UnmanagedType.LPStr)] string server, [MarshalAs(UnmanagedType.LPStr)] string prefix, [MarshalAs(UnmanagedType.U4)] int first, [MarshalAs(UnmanagedType.U4)] int last, [In][Out][MarshalAs(UnmanagedType.LPArray)] ref MS_CHAN_CONFIG[] vb_bconf);
+        private static extern int rem_read_config([MarshalAs(UnmanagedType.LPStr)] string server, [MarshalAs(UnmanagedType.LPStr)] string prefix, [MarshalAs(UnmanagedType.U4)] int first, [MarshalAs(UnmanagedType.U4)] int last, [In][Out][MarshalAs(UnmanagedType.LPArray)] MS_CHAN_CONFIG[] vb_bconf);
         [DllImport("ms_scada_native.dll", CharSet = CharSet.Ansi, SetLastError = true, EntryPoint = "rem_read_config", CallingConvention = CallingConvention.Cdecl)]
         private static extern int rem_read_config([MarshalAs(UnmanagedType.LPStr)] string server, [MarshalAs(UnmanagedType.LPStr)] string prefix, [MarshalAs(UnmanagedType.U4)] int first, [MarshalAs(UnmanagedType.U4)] int last, [In][Out] ref MS_CHAN_CONFIG vb_bconf);
         
         //Write
         [DllImport("ms_scada_native.dll", CharSet = CharSet.Ansi, SetLastError = true, EntryPoint = "rem_write_an", CallingConvention = CallingConvention.Cdecl)]
-        private static extern int rem_write_an([MarshalAs(UnmanagedType.LPStr)] string server, [MarshalAs(UnmanagedType.LPStr)] string prefix, [MarshalAs(UnmanagedType.U4)] int first, [MarshalAs(UnmanagedType.U4)] int last, [In][Out][MarshalAs(UnmanagedType.LPArray)] ref float[] lpValues);
+        private static extern int rem_write_an([MarshalAs(UnmanagedType.LPStr)] string server, [MarshalAs(UnmanagedType.LPStr)] string prefix, [MarshalAs(UnmanagedType.U4)] int first, [MarshalAs(UnmanagedType.U4)] int last, [In][Out][MarshalAs(UnmanagedType.LPArray)] float[] lpValues);
         [DllImport("ms_scada_native.dll", CharSet = CharSet.Ansi, SetLastError = true, EntryPoint = "rem_write_an", CallingConvention = CallingConvention.Cdecl)]
         private static extern int rem_write_an([MarshalAs(UnmanagedType.LPStr)] string server, [MarshalAs(UnmanagedType.LPStr)] string prefix, [MarshalAs(UnmanagedType.U4)] int first, [MarshalAs(UnmanagedType.U4)] int last, [In][Out] ref float lpValues);
         [DllImport("ms_scada_native.dll", CharSet = CharSet.Ansi, SetLastError = true, EntryPoint = "rem_write_dig", CallingConvention = CallingConvention.Cdecl)]
-        private static extern int rem_write_dig([MarshalAs(UnmanagedType.LPStr)] string server, [MarshalAs(UnmanagedType.LPStr)] string prefix, [MarshalAs(UnmanagedType.U4)] int first, [MarshalAs(UnmanagedType.U4)] int last, [In][Out][MarshalAs(UnmanagedType.LPArray)] ref MS_D_STATUS[] vb_stat);
+        private static extern int rem_write_dig([MarshalAs(UnmanagedType.LPStr)] string server, [MarshalAs(UnmanagedType.LPStr)] string prefix, [MarshalAs(UnmanagedType.U4)] int first, [MarshalAs(UnmanagedType.U4)] int last, [In][Out][MarshalAs(UnmanagedType.LPArray)] MS_D_STATUS[] vb_stat);
         [DllImport("ms_scada_native.dll", CharSet = CharSet.Ansi, SetLastError = true, EntryPoint = "rem_write_dig", CallingConvention = CallingConvention.Cdecl)]
         private static extern int rem_write_dig([MarshalAs(UnmanagedType.LPStr)] string server, [MarshalAs(UnmanagedType.LPStr)] string prefix, [MarshalAs(UnmanagedType.U4)] int first, [MarshalAs(UnmanagedType.U4)] int last, [In][Out] ref MS_D_STATUS vb_stat);
         [DllImport("ms_scada_native.dll", CharSet = CharSet.Ansi, SetLastError = true, EntryPoint = "rem_write_config", CallingConvention = CallingConvention.Cdecl)]
-        private static extern int rem_write_config([MarshalAs(UnmanagedType.LPStr)] string server, [MarshalAs(UnmanagedType.LPStr)] string prefix, [MarshalAs(UnmanagedType.U4)] int first, [MarshalAs(UnmanagedType.U4)] int last, [In][Out][MarshalAs(UnmanagedType.LPArray)] ref MS_CHAN_CONFIG[] vb_conf);
+        private static extern int rem_write_config([MarshalAs(UnmanagedType.LPStr)] string server, [MarshalAs(UnmanagedType.LPStr)] string prefix, [MarshalAs(UnmanagedType.U4)] int first, [MarshalAs(UnmanagedType.U4)] int last, [In][Out][MarshalAs(UnmanagedType.LPArray)] MS_CHAN_CONFIG[] vb_conf);
         [DllImport("ms_scada_native.dll", CharSet = CharSet.Ansi, SetLastError = true, EntryPoint = "rem_write_config", CallingConvention = CallingConvention.Cdecl)]
         private static extern int rem_write_config([MarshalAs(UnmanagedType.LPStr)] string server, [MarshalAs(UnmanagedType.LPStr)] string prefix, [MarshalAs(UnmanagedType.U4)] int first, [MarshalAs(UnmanagedType.U4)] int last, [In][Out] ref MS_CHAN_CONFIG vb_conf);
 
@@ -586,7 +587,7 @@ namespace Telrelor.Scada.Channels
         }
         public static int RemReadAn(string server, string prefix, int first, int last, ref float[] values)
         {
-            return rem_read_an(server, prefix, first, last, ref values);
+            return rem_read_an(server, prefix, first, last, values);
         }
 
         public static int RemReadStat(string server, string prefix, int first, int last, ref MS_D_STATUS status)
@@ -595,7 +596,7 @@ namespace Telrelor.Scada.Channels
         }
         public static int RemReadStat(string server, string prefix, int first, int last, ref MS_D_STATUS[] status)
         {
-            return rem_read_stat(server, prefix, first, last, ref status);
+            return rem_read_stat(server, prefix, first, last, status);
         }
 
         public static int RemReadConfig(string server, string prefix, int first, int last, ref MS_CHAN_CONFIG conf)
@@ -604,7 +605,7 @@ namespace Telrelor.Scada.Channels
         }
         public static int RemReadConfig(string server, string prefix, int first, int last, ref MS_CHAN_CONFIG[] conf)
         {
-            return rem_read_config(server, prefix, first, last, ref conf);
+            return rem_read_config(server, prefix, first, last, conf);
         }
         #endregion Rem Read Overloads
 
@@ -615,7 +616,7 @@ namespace Telrelor.Scada.Channels
         }
         public static int RemWriteAn(string server, string prefix, int first, int last, ref float[] values)
         {
-            return rem_write_an(server, prefix, first, last, ref values);
+            return rem_write_an(server, prefix, first, last, values);
         }
 
         public static int RemWriteDig(string server, string prefix, int first, int last, ref MS_D_STATUS status)
@@ -624,7 +625,7 @@ namespace Telrelor.Scada.Channels
         }
         public static int RemWriteDig(string server, string prefix, int first, int last, ref MS_D_STATUS[] status)
         {
-            return rem_write_dig(server, prefix, first, last, ref status);
+            return rem_write_dig(server, prefix, first, last, status);
         }
 
         public static int RemWriteConfig(string server, string prefix, int first, int last, ref MS_CHAN_CONFIG conf)
@@ -633,7 +634,7 @@ namespace Telrelor.Scada.Channels
         }
         public static int RemWriteConfig(string server, string prefix, int first, int last, ref MS_CHAN_CONFIG[] conf)
         {
-            return rem_write_config(server, prefix, first, last, ref conf);
+            return rem_write_config(server, prefix, first, last, conf);
         }
         #endregion Rem Write Overloads
     }

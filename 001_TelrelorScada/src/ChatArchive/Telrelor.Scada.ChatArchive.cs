@@ -125,8 +125,9 @@ namespace Telrelor.Scada.ChatArchive
       Int64 entry_offset = 0;
 
       // The unmanaged block is sized as four times the array length times eight bytes; for example
-      // 3 offsets give 4*3*8 = 96 bytes.
-      IntPtr entry_offsetsBuffer = Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(typeof(UInt32)) * entry_offsets.Length * System.Runtime.InteropServices.Marshal.SizeOf(typeof(Int64)));
+      // 3 offsets give 4*3*8 = 96 bytes. Without an offsets array a null pointer is passed, as in
+      // ReadChatArchiveEntries.
+      IntPtr entry_offsetsBuffer = entry_offsets == null ? IntPtr.Zero : Marshal.AllocHGlobal(System.Runtime.InteropServices.Marshal.SizeOf(typeof(UInt32)) * entry_offsets.Length * System.Runtime.InteropServices.Marshal.SizeOf(typeof(Int64)));
 
       // The byte buffer holds twice the given character count because each UTF-16 character takes
       // two bytes.
@@ -237,9 +238,8 @@ namespace Telrelor.Scada.ChatArchive
                                                    errorMessageSize);
         if (line_offsets != null)
         {
-          // Copies one offset per returned entry, so line_offsets must be at least as long as the
-          // entry count.
-          for (int i = 0; i < no_entries; i++)
+          // Copies one offset per returned entry, as many as line_offsets holds.
+          for (int i = 0; i < no_entries && i < line_offsets.Length; i++)
           {
             IntPtr ptr = new IntPtr(entry_offsetsBuffer.ToInt64() + i * System.Runtime.InteropServices.Marshal.SizeOf(typeof(UInt32)));
             line_offsets[i] = (UInt32)System.Runtime.InteropServices.Marshal.PtrToStructure(ptr, typeof(UInt32));

@@ -106,9 +106,9 @@ namespace Telrelor.Scada.LoggerRequests
 
                 if (collectionsOffsets != null)
                 {
-                    // returnValue is used as the number of offsets written. Writing to
-                    // collectionsOffsets[i] throws if it exceeds the array length.
-                    for (int i = 0; i < returnValue; i++)
+                    // returnValue is used as the number of offsets written, as many as the array
+                    // holds.
+                    for (int i = 0; i < returnValue && i < collectionsOffsets.Length; i++)
                     {
                         IntPtr bufPtr = new IntPtr(pCollectionsOffset.ToInt64() + (i * Marshal.SizeOf(typeof(uint))));
                         collectionsOffsets[i] = (UInt32)Marshal.PtrToStructure(bufPtr, typeof(uint));
@@ -117,13 +117,12 @@ namespace Telrelor.Scada.LoggerRequests
             }
             catch (TypeLoadException exp)
             {
-                // Load failures are swallowed. returnValue stays 0 and the outputs are still read
-                // from the empty buffers.
-                exp.Message.ToString();
+                // returnValue stays 0 and the cause is handed on in the error message.
+                errorStringBuilder.Append(exp.Message);
             }
             catch (BadImageFormatException exp)
             {
-                exp.Message.ToString();
+                errorStringBuilder.Append(exp.Message);
             }
 
             // The pointer is zero exactly when no offsets were requested, so this frees only what

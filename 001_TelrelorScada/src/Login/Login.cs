@@ -108,9 +108,10 @@ namespace Telrelor.Scada.Login
 
             foreach (var userLogEntry in userLoginListLocal)
             {
-                // Active means logged in and never logged out. Per the field comments, a user who
-                // logged out once and then logged in again is excluded here.
-                if (userLogEntry.bLoggedIn == true && userLogEntry.bLoggedOut == false)
+                // Active means logged in and not yet logged out (bLoggedIn). bLoggedOut only tells
+                // that the user has logged out at least once, so a user who logged out and then
+                // logged in again is active too.
+                if (userLogEntry.bLoggedIn == true)
                 {
                     userLoginListGlobal.Add(userLogEntry);
                 }

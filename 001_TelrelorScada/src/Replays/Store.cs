@@ -175,9 +175,9 @@ namespace Telrelor.Scada.Replays
                 }
                 values[i] = (fvalue_open_close)Marshal.PtrToStructure(data, typeof(fvalue_open_close));
             }
-            // Unlike values, every slot of times is read, whatever noLogs the native side
-            // returned.
-            for (int i = 0; i < Convert.ToInt32(times.Length); i++)
+            // Only the first noLogs entries of times are overwritten; the rest keep what the
+            // caller passed in.
+            for (int i = 0; i < Convert.ToInt32(noLogs); i++)
             {
                 IntPtr data;
                 if (Is64Bit())

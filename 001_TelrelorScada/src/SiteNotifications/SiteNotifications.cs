@@ -220,15 +220,15 @@ namespace Telrelor.Scada.SiteNotifications
             }
             catch (TypeLoadException ex)
             {
-                ex.Message.ToString();
+                lpszError.Append(ex.Message);
             }
             catch (BadImageFormatException ex)
             {
-                ex.Message.ToString();
+                lpszError.Append(ex.Message);
             }
 
-            // The output strings are read even after a failure or a caught exception; in that case
-            // they are whatever the buffers hold, empty if the native code never wrote to them.
+            // The output strings are read even after a failure or a caught exception; after a
+            // caught exception the error holds its message and the user list is empty.
             errorMessage = lpszError.ToString();
             userList = lpszUserList.ToString();
 
@@ -338,11 +338,11 @@ namespace Telrelor.Scada.SiteNotifications
             }
             catch (TypeLoadException ex)
             {
-                ex.Message.ToString();
+                lpszError.Append(ex.Message);
             }
             catch (BadImageFormatException ex)
             {
-                ex.Message.ToString();
+                lpszError.Append(ex.Message);
             }
 
             errorMessage = lpszError.ToString();

@@ -111,9 +111,8 @@ namespace Telrelor.Scada.UserRequests
                 UserPrincipal finduser = new UserPrincipal(new PrincipalContext(GetContextType()));
                 finduser.SamAccountName = user;
                 PrincipalSearcher _searcher = new PrincipalSearcher(finduser);
-                // An unknown user makes FindOne return null, and the resulting
-                // NullReferenceException reaches the caller as a plain Exception.
-                foreach (GroupPrincipal g in (_searcher.FindOne() as UserPrincipal).GetGroups())
+                // An unknown user makes FindOne return null and has no groups, so no access.
+                foreach (GroupPrincipal g in (_searcher.FindOne() as UserPrincipal)?.GetGroups() ?? Enumerable.Empty<Principal>())
                 {
                     if (!g.Name.Equals("UP_HIDDEN") && !g.Name.Equals("UP_NonGlobal_Administrators") && !g.Name.Equals("UP_KeyGen_Administrators")) //exclude special groups
                     {
@@ -129,10 +128,11 @@ namespace Telrelor.Scada.UserRequests
                         {
                             groupsubstr = g.Name.Replace("UP_Users", "");
                         }
-                        // This is a substring test, not equality. A group named exactly
-                        // "UP_Administrators" or "UP_Users" strips to "", and Contains("") is
-                        // true, so such a member has access to every group name.
-                        if (groupname.Contains(groupsubstr))
+                        // The sub-group must stand in groupname as whole "_" segments, so
+                        // "_Local_X" does not match "_Local_XY". A group named exactly
+                        // "UP_Administrators" or "UP_Users" strips to "", so such a member has
+                        // access to every group name.
+                        if ((groupname + "_").Contains(groupsubstr + "_"))
                         {
                             hasaccess = true;
                         }
@@ -209,7 +209,6 @@ namespace Telrelor.Scada.UserRequests
                 throw new Exception("No logged in user name.");
             }
 
-            int i = 0;
             try
             {
                 PrincipalContext context = new PrincipalContext(GetContextType());
@@ -231,11 +230,7 @@ namespace Telrelor.Scada.UserRequests
                         // GetAllLocalSystemUsers returns null when UP_HIDDEN is missing. ToList
                         // then throws, and the caller gets an exception instead of an empty list.
                         lstusers = GetAllLocalSystemUsers().ToList();
-                        i = lstusers.IndexOf(strLoggedInUser);
-                        if (i != -1)
-                        {
-                            lstusers.RemoveAt(i);
-                        }
+                        lstusers.RemoveAll(u => u.Equals(strLoggedInUser, StringComparison.OrdinalIgnoreCase));
                         return lstusers.Distinct().ToArray();
                     }
                     if (!group.Name.Equals("UP_HIDDEN") && !group.Name.Equals("UP_NonGlobal_Administrators") && !group.Name.Equals("UP_KeyGen_Administrators")) //exclude special groups
@@ -271,14 +266,10 @@ namespace Telrelor.Scada.UserRequests
                         }
                     }
                 }
-                // The caller is removed from the list, so the result never starts with the
-                // caller's own entry. Distinct then drops users reached through more than one
-                // group.
-                i = lstusers.IndexOf(strLoggedInUser);
-                if (i != -1)
-                {
-                    lstusers.RemoveAt(i);
-                }
+                // Every entry of the caller is removed, whatever its case, also when the caller
+                // is reached through more than one group. Distinct then drops users reached
+                // through more than one group.
+                lstusers.RemoveAll(u => u.Equals(strLoggedInUser, StringComparison.OrdinalIgnoreCase));
                 return lstusers.Distinct().ToArray();
             }
             catch (Exception ex)
@@ -487,8 +478,8 @@ namespace Telrelor.Scada.UserRequests
             string[] words = path.Split('\\');
 
             // Joins path segments from the third onward with a leading underscore, e.g. "A\B\C\D"
-            // gives "_C_D". With fewer than three segments strname stays null and EndsWith throws
-            // NullReferenceException.
+            // gives "_C_D". With fewer than three segments strname stays null, and null is
+            // returned.
             for (int i = 2; i < words.Length; i++)
             {
                 strname = strname + "_" + words[i];
@@ -497,7 +488,7 @@ namespace Telrelor.Scada.UserRequests
             // A trailing backslash leaves an empty last segment, e.g. "A\B\C\" gives "_C_".
             // Splitting on '_' gives ["", "C", ""], and the loop below keeps the inner parts only,
             // giving "_C". Underscores inside a segment are rejoined unchanged.
-            if (strname.EndsWith("_"))
+            if (strname != null && strname.EndsWith("_"))
             {
                 string[] asplits = strname.Split('_');
                 strname = null;
@@ -508,7 +499,7 @@ namespace Telrelor.Scada.UserRequests
             }
 
             //remove LOGGED_DATA_
-            strname = strname.Replace("LOGGED_DATA_", "");
+            strname = strname?.Replace("LOGGED_DATA_", "");
             return strname;
         }
 

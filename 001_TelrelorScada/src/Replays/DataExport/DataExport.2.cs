@@ -186,7 +186,7 @@ public struct IBMR_CONFIG {
     /// <summary>
     /// Custom-format buffer of 96 bytes. Each element is a byte, so the record contains it inline.
     /// </summary>
-    [MarshalAs(UnmanagedType.ByValArray, SizeConst = 96, ArraySubType = UnmanagedType.LPStruct)]
+    [MarshalAs(UnmanagedType.ByValArray, SizeConst = 96)]
     public byte[] format; //custom file_type format array
 
     public byte datetime_cols; //determines whether the date and time are output in seperate columns

@@ -226,9 +226,8 @@ namespace Telrelor.Scada.Replays.DataExport
             {
                 if (temporaryFilePath == null)
                 {
-                    // GetTempFileName creates an empty file on disk, and the path written here is
-                    // that name with the file type added, so the empty file stays behind.
-                    temporaryFilePath = Path.GetTempFileName() + "." + FileType.ToString();
+                    // A new name in the temp folder with the file type added; no file is made.
+                    temporaryFilePath = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")) + "." + FileType.ToString();
                 }
                 return temporaryFilePath;
             }
@@ -303,10 +302,14 @@ namespace Telrelor.Scada.Replays.DataExport
             var safeExportFileName = exportFileName?.Replace("\"", "");
             string args = $@"""{safeLogFileName}"" ""{safeExportFileName}""";
 
-            Process datae_lt = Process.Start(exePath, args);
-            // Waits up to five minutes. If the tool is still running after that, ExitCode throws,
-            // because the process has not exited.
-            datae_lt.WaitForExit(300000);
+            using Process datae_lt = Process.Start(exePath, args);
+            // Waits up to five minutes. A tool still running after that is stopped, and its exit
+            // code then reports the error below.
+            if (!datae_lt.WaitForExit(300000))
+            {
+                datae_lt.Kill();
+                datae_lt.WaitForExit();
+            }
             if (datae_lt.ExitCode != 0)
             {
                 throw new Exception("An error has occured in Data Export: Error code " + datae_lt.ExitCode);
@@ -325,9 +328,10 @@ namespace Telrelor.Scada.Replays.DataExport
             // exports running at once would share it.
             string fileName = mecDirectory + @"\" + "dataexport.mec";
 
-            // The result of the native write is ignored, so the path is returned even when the
-            // write fails.
-            Write_Export_Options(fileName, ref config, Marshal.SizeOf<IBMR_CONFIG>());
+            if (Write_Export_Options(fileName, ref config, Marshal.SizeOf<IBMR_CONFIG>()) <= 0)
+            {
+                throw new IOException("The export options could not be written to " + fileName);
+            }
             return fileName;
         }
 

@@ -103,11 +103,17 @@ namespace Telrelor.Scada.Replays.DataExport
             byte[] bytes = new byte[size];
             // The struct is marshalled into unmanaged memory first and then copied out, so the
             // bytes follow the marshalled layout, including any fixed-size arrays.
-            Marshal.StructureToPtr(config, ptr, true);
-            Marshal.Copy(ptr, bytes, 0, size);
-            // The unmanaged buffer is released before returning; only the managed copy leaves this
-            // method.
-            Marshal.FreeHGlobal(ptr);
+            try
+            {
+                Marshal.StructureToPtr(config, ptr, true);
+                Marshal.Copy(ptr, bytes, 0, size);
+            }
+            finally
+            {
+                // The unmanaged buffer is released before returning, also when marshalling throws;
+                // only the managed copy leaves this method.
+                Marshal.FreeHGlobal(ptr);
+            }
             return bytes;
         }
 
