@@ -24,6 +24,11 @@ namespace Security.Tests
             string decrypted = null;
             try { decrypted = Encryption.DecryptData(Convert.ToBase64String(raw)); } catch (Exception) { }
             Assert.NotEqual("01/01/2030 10:00:00", decrypted);
+
+            // A changed IV would change the first block, the date, without breaking the padding.
+            raw = Convert.FromBase64String(Encryption.EncryptData("01/01/2030 10:00:00"));
+            raw[4] ^= 0x01;
+            Assert.ThrowsAny<System.Security.Cryptography.CryptographicException>(() => Encryption.DecryptData(Convert.ToBase64String(raw)));
         }
 
         [Fact]

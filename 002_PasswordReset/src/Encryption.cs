@@ -26,7 +26,8 @@ namespace Password_Reset
             return EncryptData(expiryDateTime);
         }
         
-        //Encrypt using AES in CBC with a salted Rfc2898 (PBKDF2) key derivation, returned as a base 64 string
+        //Encrypt using AES in CBC with a salted Rfc2898 (PBKDF2) key derivation, followed by an HMAC-SHA256
+        //of the IV length, IV and cipher text (keyed with the next derived bytes), returned as a base 64 string
         public static string EncryptData(string plainData)
         {
             string result = null;
@@ -59,7 +60,8 @@ namespace Password_Reset
                     {
                         encryptWriter.Write(plainData);
                     }
-                    result = Convert.ToBase64String(encryptStream.ToArray());
+                    byte[] data = encryptStream.ToArray();
+                    result = Convert.ToBase64String(data.Concat(new HMACSHA256(key.GetBytes(32)).ComputeHash(data)).ToArray());
                 }
 
             }
@@ -85,13 +87,23 @@ namespace Password_Reset
                 // Generate the encryption key using Rfc2898DeriveBytes
                 Rfc2898DeriveBytes key = new Rfc2898DeriveBytes(secret, salt);
 
-                // Instantiate the memory stream using the cyphertext
-                using (MemoryStream decryptStream = new MemoryStream(Convert.FromBase64String(encData)))
-                {
+                // ceate a new AES object. 
+                aes = new RijndaelManaged();
+                aes.Key = key.GetBytes(aes.KeySize / 8);
 
-                    // ceate a new AES object. 
-                    aes = new RijndaelManaged();
-                    aes.Key = key.GetBytes(aes.KeySize / 8);
+                // Check the HMAC at the end before anything of the token is read, so an altered
+                // token (its IV or expiry date included) is refused
+                byte[] token = Convert.FromBase64String(encData);
+                int dataLength = Math.Max(token.Length - 32, 0);
+                byte[] mac = new HMACSHA256(key.GetBytes(32)).ComputeHash(token, 0, dataLength);
+                if (token.Length < 32 || mac.Where((b, i) => b != token[dataLength + i]).Count() != 0)
+                {
+                    throw new CryptographicException("The token has been altered");
+                }
+
+                // Instantiate the memory stream using the cyphertext
+                using (MemoryStream decryptStream = new MemoryStream(token, 0, dataLength))
+                {
 
                     // Get the initialisation vector from the encrypted stream
                     aes.IV = ReadByteArray(decryptStream);

@@ -41,11 +41,14 @@ namespace Password_Reset
         {
             string email = "";
 
-            DirectoryEntry localMachine = new DirectoryEntry("WinNT://" + Environment.MachineName + ",Computer");
-            DirectoryEntry foundUser = localMachine.Children.Find(userName, "User");
+            using DirectoryEntry localMachine = new DirectoryEntry("WinNT://" + Environment.MachineName + ",Computer");
+            // Find throws for a user that does not exist; such a user gets "Error"
+            DirectoryEntry foundUser;
+            try { foundUser = localMachine.Children.Find(userName, "User"); }
+            catch (Exception) { foundUser = null; }
             if (foundUser != null)
             {
-                email = Encryption.HashPassword(foundUser.Properties["Description"].Value.ToString());
+                using (foundUser) email = Encryption.HashPassword(foundUser.Properties["Description"].Value.ToString());
             }
             else
             {

@@ -33,11 +33,11 @@ namespace Password_Reset
         public bool changeUserPassword(string user, string password)
         {
             // attempt to change password
-            DirectoryEntry localMachine = new DirectoryEntry("WinNT://" + Environment.MachineName + ",Computer");
+            using DirectoryEntry localMachine = new DirectoryEntry("WinNT://" + Environment.MachineName + ",Computer");
 
             try
             {
-                DirectoryEntry user2 = localMachine.Children.Find(user, "User");
+                using DirectoryEntry user2 = localMachine.Children.Find(user, "User");
                 if (user2 != null)
                 {
                     user2.Invoke("SetPassword", new object[] { password });
