@@ -20,6 +20,20 @@ namespace Security.Tests
                 Assert.Equal(new DateTime(2027, 6, 30), DateTime.Parse(admin.Element("Expiry").Value));
                 Assert.Empty(members.Root.Elements("Users"));
                 Assert.Equal("bob", User_Query.UserQuery.GetGroupMembers("Europe_France_Acme").Root.Element("Users").Element("Name").Value);
+
+                // Two requests at once each get their own group's members.
+                var answers = new System.Collections.Concurrent.ConcurrentBag<string>();
+                var threads = new[] { "Europe", "Europe_France_Acme" }.Select(group => new System.Threading.Thread(() =>
+                {
+                    for (int i = 0; i < 20; i++)
+                    {
+                        try { answers.Add(group + ":" + string.Join(",", User_Query.UserQuery.GetGroupMembers(group).Root.Elements().Select(e => e.Element("Name").Value))); }
+                        catch (Exception e) { answers.Add(group + ":" + e.Message); }
+                    }
+                })).ToArray();
+                foreach (var thread in threads) thread.Start();
+                foreach (var thread in threads) thread.Join();
+                Assert.Equal(new[] { "Europe:alice", "Europe_France_Acme:bob" }, answers.Distinct().OrderBy(a => a));
             }
         }
 
@@ -56,6 +70,9 @@ namespace Security.Tests
                 Assert.True(User_Query.Utils.CheckUserAlreadyAdminOfGroup("Europe_France_Acme", "Users", "carol"));
                 Assert.True(User_Query.Utils.CheckUserAlreadyAdminOfGroup("Europe_Spain", "Users", "root"));
                 Assert.False(User_Query.Utils.CheckUserAlreadyAdminOfGroup("Europe", "Administrators", "carol"));
+                // A sibling whose name begins with France is not covered.
+                Assert.False(User_Query.Utils.CheckUserAlreadyAdminOfGroup("Europe_FranceNord", "Administrators", "carol"));
+                Assert.False(User_Query.Utils.CheckUserAlreadyAdminOfGroup("Europe_FranceNord", "Users", "carol"));
             }
         }
 
@@ -92,6 +109,7 @@ namespace Security.Tests
                 Assert.Equal("robert@example.org", User_Query.UserQuery.GetUserEmailAddress("bob"));
                 Assert.True(Telrelor.Scada.UserRequests.UserQuery.HasUserAccessToGroup("bob", "UP_Users_Europe_France_Acme"));
                 Assert.False(Telrelor.Scada.UserRequests.UserQuery.HasUserAccessToGroup("bob", "UP_Users_Europe"));
+                Assert.False(Telrelor.Scada.UserRequests.UserQuery.HasUserAccessToGroup("bob", "UP_Users_Europe_France_AcmeCorp"));
             }
         }
 
@@ -105,6 +123,7 @@ namespace Security.Tests
                 Assert.Equal("n3w-Secret", XDocument.Load(sample.Accounts).Root.Elements("User")
                     .Single(u => (string)u.Attribute("Name") == "bob").Attribute("Password").Value);
                 Assert.False(new Password_Reset.password_reset().changeUserPassword("nobody", "n3w-Secret"));
+                Assert.Equal("Error", Password_Reset._default.getUserEmail("nobody"));
             }
         }
     }

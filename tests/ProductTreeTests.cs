@@ -28,7 +28,27 @@ namespace Security.Tests
                 Assert.Equal("TRENDS", well.Element("Data").Element("Name").Value);
 
                 Assert.ThrowsAny<Exception>(() => User_Query.UserTree.GetTreeData("nobody"));
+
+                // A global user who is also a global administrator gets the whole tree as administrator.
+                sample.Member("bob", "UP_Users", true);
+                sample.Member("bob", "UP_Administrators", true);
+                root = User_Query.UserTree.GetTreeData("bob").Root;
+                Assert.Equal("1", root.Element("AdminAccess").Value);
+                Assert.Equal("W1", root.Descendants("Well").Single().Element("Name").Value);
             }
+        }
+
+        [Fact]
+        public void OsVersionIsReadTheSameInEveryCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                // A period is the thousands separator there, so 6.18 must not read as 618.
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                Assert.Equal(Environment.OSVersion.Version.Major >= 10, User_Query.Utils.IsOSWindow2016());
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
         }
 
         [Fact]

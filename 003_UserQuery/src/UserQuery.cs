@@ -12,7 +12,10 @@ namespace User_Query
     {
         #region IWebServiceMethods
 
+        // One document per thread, so that concurrent calls do not build into each other's.
+        [ThreadStatic]
         static XDocument XDoc;
+        [ThreadStatic]
         static XElement xGroupMembers;
 
         public static string[] GetAllLocalSystemUsers()

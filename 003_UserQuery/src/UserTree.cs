@@ -68,6 +68,8 @@ namespace User_Query
                             // A level 0 group covers the whole product root, so the root element
                             // itself is swapped out.
                             elementRoot.ReplaceWith(childToAdd);
+                            // Later groups go into the new root.
+                            elementRoot = childToAdd;
 
                             if (AccessLevel == 1)
                             {

@@ -46,9 +46,9 @@ namespace User_Query
 
         /// <summary>
         /// Returns true when any of the user's UP groups already grants access that covers the
-        /// given group. A group can match as UP_Administrators, as any group whose name is contained
-        /// in the requested hierarchical name, or, for Users requests, as an admin group whose
-        /// sub-path appears in groupName.
+        /// given group. A group can match as UP_Administrators, as the requested hierarchical name
+        /// or one above it, or, for Users requests, as an admin group whose sub-path is groupName
+        /// or one above it.
         /// </summary>
         public static bool CheckUserAlreadyAdminOfGroup(string groupName, string grouptype, string userName)
         {
@@ -56,7 +56,8 @@ namespace User_Query
             bool isAlready = false;
             string hierarchicalName = "UP_" + grouptype + "_" + groupName;
 
-            foreach (GroupPrincipal group in userPrin.GetGroups())
+            // A user who is not found has no groups, so nothing covers the group.
+            foreach (GroupPrincipal group in userPrin?.GetGroups() ?? Enumerable.Empty<Principal>())
             {
                 // These groups are skipped so they never count as covering access.
                 if (group.Name.StartsWith("UP_") && !group.Name.Equals("UP_HIDDEN") && !group.Name.Equals("UP_NonGlobal_Administrators") && !group.Name.Equals("UP_KeyGen_Administrators"))
@@ -67,7 +68,8 @@ namespace User_Query
                         break;
                     }
 
-                    if (hierarchicalName.Contains(group.Name))
+                    // Whole "_" segments only: UP_Users_A covers UP_Users_A_B, not UP_Users_AB.
+                    if ((hierarchicalName + "_").StartsWith(group.Name + "_"))
                     {
                         isAlready = true;
                         break;
@@ -80,7 +82,7 @@ namespace User_Query
                             // "Up_Administrator_".Length + 1 equals the length of
                             // "UP_Administrators_", so this takes the text after that prefix.
                             string adminSubname = group.Name.Substring("Up_Administrator_".Length + 1);
-                            if (groupName.Contains(adminSubname))
+                            if ((groupName + "_").StartsWith(adminSubname + "_"))
                             {
                                 isAlready = true;
                                 break;
@@ -328,9 +330,9 @@ namespace User_Query
             OperatingSystem os = default(OperatingSystem);
             os = Environment.OSVersion;
 
-            // The text is parsed as a decimal. For example, "6.3" becomes 6.3. Because the parse
-            // is culture-sensitive, the decimal separator depends on the current culture.
-            if (Convert.ToDecimal(os.Version.Major.ToString() + "." + os.Version.Minor.ToString()) >= 10)
+            // The text is parsed as a decimal with "." as separator in every culture. For example,
+            // "6.3" becomes 6.3.
+            if (Convert.ToDecimal(os.Version.Major.ToString() + "." + os.Version.Minor.ToString(), System.Globalization.CultureInfo.InvariantCulture) >= 10)
                 return true;
             else
                 return false;
@@ -459,7 +461,7 @@ namespace User_Query
         /// <summary>
         /// Joins the segments from index 2 onward with a leading '_'. If the result ends in '_',
         /// the last segment is dropped again. For a path with fewer than three segments, groupName
-        /// stays null and EndsWith throws.
+        /// stays null and null is returned.
         /// </summary>
         public static string GetGroupNameFromPath(string path)
         {
@@ -469,7 +471,7 @@ namespace User_Query
             {
                 groupName += "_" + arr[i];
             }
-            if (groupName.EndsWith("_"))
+            if (groupName != null && groupName.EndsWith("_"))
             {
                 string[] arr1 = groupName.Split('_');
                 groupName = null;
