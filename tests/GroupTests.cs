@@ -88,6 +88,11 @@ namespace Security.Tests
                     ui.Do(() => form.Customer_Click(Menu("Add Customer"), null), d =>
                     {
                         Type(d, "txtBox_Customer", "Globex");
+                        // A logo file that is gone keeps the dialog open, with nothing saved yet.
+                        Type(d, "textBoxChatLogo", logo + ".old");
+                        Press(d, "btn_Create");
+                        Assert.Equal(DialogResult.None, d.DialogResult);
+                        Assert.False(Directory.Exists(Folder(sample, "Europe", "France", "Globex")));
                         Type(d, "textBoxChatLogo", logo);
                         Ui.Field<CheckBox>(d, "chkBox_CopyFiles").Checked = true;
                         Press(d, "btn_Create");
@@ -102,6 +107,11 @@ namespace Security.Tests
                     Assert.Contains("UP_Administrators_Europe_France_Globex", Groups(sample));
                     // The copies sit beside the customer's LOGGED_DATA, so they are no field or well.
                     Assert.Empty(ProgramTests.Node(form, "Europe", "France", "Globex").Nodes);
+
+                    // Saving again with the stored logo keeps it.
+                    ui.Do(() => form.TreeViewUP.SelectedNode = ProgramTests.Node(form, "Europe", "France", "Globex"));
+                    ui.Do(() => form.Customer_Click(Menu("Edit Customer"), null), d => Press(d, "btn_Create"));
+                    Assert.Equal("png", File.ReadAllText(Path.Combine(customer, "chatLogo.png")));
 
                     ui.Do(() => form.TreeViewUP.SelectedNode = ProgramTests.Node(form, "Europe", "France", "Acme"));
                     ui.Do(() => form.Customer_Click(Menu("Edit Customer"), null), d =>
@@ -123,7 +133,22 @@ namespace Security.Tests
                 {
                     UserProvision_UI form = ProgramTests.Start(ui);
                     ui.Do(() => form.TreeViewUP.SelectedNode = ProgramTests.Node(form, "Europe", "France", "Acme"));
-                    ui.Do(() => form.AssetOne_Click(Menu("Add Field"), null), d => { Type(d, "txtBox_Asset", "South"); Press(d, "btn_Create"); });
+                    // Without asset terms (the window itself needs them back) the field is still saved.
+                    string[] terms = UserProvisioning.Program.config.AssetTerms;
+                    UserProvisioning.Program.config.AssetTerms = new string[0];
+                    ui.Do(() => form.AssetOne_Click(Menu("Add Field"), null), d =>
+                    {
+                        // Leaving a coordinate box checks that box, not the name.
+                        Type(d, "txtBox_Asset", "So_uth");
+                        Type(d, "txtBox_Latitude", "1.5");
+                        var leave = new System.ComponentModel.CancelEventArgs();
+                        typeof(Control).GetMethod("OnValidating", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(Ui.Field<TextBox>(d, "txtBox_Latitude"), new object[] { leave });
+                        Assert.False(leave.Cancel);
+                        Type(d, "txtBox_Asset", "South");
+                        Press(d, "btn_Create");
+                        UserProvisioning.Program.config.AssetTerms = terms;
+                    });
+                    Assert.Empty(ui.Messages);
                     string field = Folder(sample, "Europe", "France", "Acme", "LOGGED_DATA", "South");
                     Assert.True(Directory.Exists(field));
 
@@ -191,9 +216,15 @@ namespace Security.Tests
                         Type(d, "txtBox_UserLimit", "0");
                         Press(d, "btn_Create");
                         Assert.Equal(DialogResult.None, d.DialogResult);
-                        d.Close();
+                        // The retry stores the colours at the customer's folder.
+                        Type(d, "txtBox_UserLimit", "5");
+                        Ui.Field<TextBox>(d, "textBoxCustomerPrivateChatColour").BackColor = System.Drawing.Color.Purple;
+                        Press(d, "btn_Create");
                     });
                     Assert.Contains("user limit has already been reached", ui.Messages[2]);
+                    int colour = 0;
+                    CustomerRequests.CustomerGetCompanyPrivateChatColour(Folder(sample, "Europe", "France", "Acme"), ref colour);
+                    Assert.Equal(System.Drawing.Color.Purple.ToArgb(), colour);
                     form.Close();
                 });
         }
@@ -223,6 +254,11 @@ namespace Security.Tests
             using (new Sample())
                 Ui.Run(ui =>
                 {
+                    // Nothing stored yet: the settings hold the defaults from the first read on.
+                    var settings = new UserProvisioning.Model.Configuration().GlobalSettings;
+                    Assert.Equal(new[] { 7, 0, 7, 0 }, new[] { settings.UserWarningDaysCount, settings.UserExiryDaysCount, settings.KeyWarningDaysCount, settings.KeyExiryDaysCount });
+                    Assert.Equal(System.Drawing.Color.Orange.ToArgb(), settings.UserWarningColour.ToArgb());
+                    Assert.Equal(System.Drawing.Color.Red.ToArgb(), settings.KeyExpiryColour.ToArgb());
                     UserProvision_UI form = ProgramTests.Start(ui);
                     ui.Do(() => form.Settings_Click(null, null), d =>
                     {

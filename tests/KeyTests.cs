@@ -59,7 +59,12 @@ namespace Security.Tests
                     Assert.Contains("Sample Replication - Generated Key File", mail);
                     Assert.Contains(key.Text + ".krl", mail);
 
-                    ui.Do(() => form.GenerateKey_Click(null, null), d => { Press(d, "btnGenerateKey"); Press(d, "btnOK"); });
+                    ui.Do(() => form.GenerateKey_Click(null, null), d =>
+                    {
+                        Assert.False(Ui.Field<Button>(d, "btnOK").Enabled);
+                        Press(d, "btnGenerateKey");
+                        Press(d, "btnOK");
+                    });
                     Assert.Equal(2, Keys(form).Length);
                     Assert.Single(Keys(form)[1].SubItems);
                     ui.Do(() => form.ViewKeys_Click(null, null), d =>

@@ -97,6 +97,22 @@ namespace Security.Tests
                     });
                     Assert.Contains("alice already has access to UP_Administrators_Europe_France", ui.Messages.Last());
                     Assert.DoesNotContain("alice", Members(sample, "UP_Administrators_Europe_France"));
+
+                    // Without UP_HIDDEN no user can be listed, and a search then finds none.
+                    XDocument accounts = XDocument.Load(sample.Accounts);
+                    accounts.Root.Elements("Group").Single(g => (string)g.Attribute("Name") == "UP_HIDDEN").Remove();
+                    accounts.Save(sample.Accounts);
+                    ui.Do(() => form.AddAdministrator_Click(null, null), d =>
+                    {
+                        Ui.Field<RadioButton>(d, "radio_ExistingUsers").Checked = true;
+                        Press(d, "btn_SelectUsers");
+                        d.Close();
+                    }, select =>
+                    {
+                        Ui.Field<TextBox>(select, "txtbox_UserName").Text = "b";
+                        Assert.Empty(Ui.Field<ListView>(select, "allUsers_ListView").Items);
+                        select.Close();
+                    });
                     form.Close();
                 });
         }

@@ -201,12 +201,22 @@ namespace UserProvisioning.Model
 
         public void SetKeyExpiry(int keyWarningDaysCount, int keyExiryDaysCount, Color keyWarningColour, Color keyExpiryColour)
         {
+            // The cache is updated as well, like the chat colours, so the defaults written by
+            // GetKeyExpiry are what the properties give.
+            _keyWarningDaysCount = keyWarningDaysCount;
+            _keyExiryDaysCount = keyExiryDaysCount;
+            _keyWarningColour = keyWarningColour;
+            _keyExpiryColour = keyExpiryColour;
             // Colours are sent as ARGB ints; for example Color.Red is sent as -65536 (0xFFFF0000).
             HostRequests.HostSetKeyExpiryDetails(keyWarningDaysCount, keyExiryDaysCount, keyWarningColour.ToArgb(), keyExpiryColour.ToArgb());
         }
 
         public void SetUserExpiry(int userWarningDaysCount, int userExiryDaysCount, Color userWarningColour, Color userExpiryColour)
         {
+            _userWarningDaysCount = userWarningDaysCount;
+            _userExiryDaysCount = userExiryDaysCount;
+            _userWarningColour = userWarningColour;
+            _userExpiryColour = userExpiryColour;
             HostRequests.HostSetUserExpiryDetails(userWarningDaysCount, userExiryDaysCount, userWarningColour.ToArgb(), userExpiryColour.ToArgb());
         }
 
@@ -215,8 +225,8 @@ namespace UserProvisioning.Model
             int warningColour = 0;
             int expirColour = 0;
             HostRequests.HostGetUserExpiryDetails(ref _userWarningDaysCount, ref _userExiryDaysCount, ref warningColour, ref expirColour);
-            // Defaults apply only when all four values are 0. If any one is nonzero, the read
-            // values are kept, including zero day counts.
+            // Defaults apply only when all four values are 0; SetUserDefaults also caches them. If
+            // any one is nonzero, the read values are kept, including zero day counts.
             if (_userWarningDaysCount == 0 && _userExiryDaysCount == 0 && warningColour == 0 && expirColour == 0)
             {
                 SetUserDefaults();

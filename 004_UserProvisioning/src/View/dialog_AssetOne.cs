@@ -201,7 +201,8 @@ namespace UserProvisioning.View
 				// "Pump1" give "Plant_Pump1"; an edit keeps the path as given.
 				this.groupInfo.NodePath = this.groupInfo.NodePath + "_" + this.txtBox_Asset.Text;
 			}
-			int num = GroupFunctions.SaveGroup(this.config, this.groupInfo, this.config.AssetTerms[0], this.isAssetEdit);
+			// Without asset terms the group is saved as an "Asset", as the designer texts name it.
+			int num = GroupFunctions.SaveGroup(this.config, this.groupInfo, this.config.AssetTerms != null && this.config.AssetTerms.Length > 0 ? this.config.AssetTerms[0] : "Asset", this.isAssetEdit);
 			Cursor.Current = Cursors.Default;
 			// SaveGroup result: 0 closes with OK, -1 sets None so the dialog stays open for a
 			// retry, -2 closes with Abort. Any other value leaves the Cancel the button already
@@ -261,6 +262,12 @@ namespace UserProvisioning.View
 				// Cancelling keeps focus in the box until the name passes.
 				e.Cancel = true;
 			}
+		}
+
+		// The coordinate boxes are checked themselves, as in the other group dialogs.
+		private void Coordinates_Validating(object sender, CancelEventArgs e)
+		{
+			Validation.ValidateNullTextbox(sender, e, this.config);
 		}
 
 		private void txtBox_UserLimit_KeyPress(object sender, KeyPressEventArgs e)
@@ -366,7 +373,7 @@ namespace UserProvisioning.View
 			this.txtBox_Latitude.Size = new Size(99, 20);
 			this.txtBox_Latitude.TabIndex = 6;
 			this.txtBox_Latitude.KeyPress += new KeyPressEventHandler(this.ValidateCoordinates_KeyPress);
-			this.txtBox_Latitude.Validating += new CancelEventHandler(this.TextBox_Validating);
+			this.txtBox_Latitude.Validating += new CancelEventHandler(this.Coordinates_Validating);
 			this.label1.AutoSize = true;
 			this.label1.Location = new Point(12, 100);
 			this.label1.Name = "label1";
@@ -378,7 +385,7 @@ namespace UserProvisioning.View
 			this.txtBox_Longitude.Size = new Size(99, 20);
 			this.txtBox_Longitude.TabIndex = 4;
 			this.txtBox_Longitude.KeyPress += new KeyPressEventHandler(this.ValidateCoordinates_KeyPress);
-			this.txtBox_Longitude.Validating += new CancelEventHandler(this.TextBox_Validating);
+			this.txtBox_Longitude.Validating += new CancelEventHandler(this.Coordinates_Validating);
 			this.AutoScaleDimensions = new SizeF(6f, 13f);
 			this.AutoScaleMode = AutoScaleMode.Font;
 			this.ClientSize = new Size(434, 261);

@@ -4,6 +4,7 @@ using Telrelor.Scada.SiteNotifications;
 using Telrelor.Scada.SiteRequest;
 using Telrelor.Scada.UserRequests;
 using System.ComponentModel;
+using System.Linq;
 
 namespace UserProvisioning.View
 {
@@ -84,8 +85,9 @@ namespace UserProvisioning.View
         {
             int timeout;
 
-            // The timeout is checked before anything is saved, so a bad value writes nothing.
-            if (!int.TryParse(textBoxNotificationSiteTimeout.Text, out timeout) || string.IsNullOrWhiteSpace(textBoxNotificationSiteTimeout.Text))
+            // The timeout is checked before anything is saved, so a bad or negative value writes
+            // nothing.
+            if (!int.TryParse(textBoxNotificationSiteTimeout.Text, out timeout) || string.IsNullOrWhiteSpace(textBoxNotificationSiteTimeout.Text) || timeout < 0)
             {
                 MessageBox.Show("Please enter a valid timeout in seconds.", _config.ReplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 // btn_Create's DialogResult is Cancel, so the form would close as cancelled unless
@@ -96,8 +98,8 @@ namespace UserProvisioning.View
 
             if (!string.IsNullOrWhiteSpace(textBoxOffsiteSupportList.Text))
             {
-                // Entries are not trimmed, so "alice; bob" checks " bob" with its leading space.
-                string[] Users = textBoxOffsiteSupportList.Text.Split(';');
+                // Entries are trimmed and empty ones skipped, so "alice; bob;" checks alice and bob.
+                string[] Users = textBoxOffsiteSupportList.Text.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(u => u.Trim()).ToArray();
 
                 // The first user who is unknown or has chat off stops the save and keeps the
                 // dialog open.
@@ -139,6 +141,8 @@ namespace UserProvisioning.View
                 // asset named W1 under parent path P with logicalPath L, the site path is P\W1 and
                 // NodePath is L_W1.
                 string strSiteNodePath = this.groupInfo.NodePath;
+                // Put back when the dialog stays open, so that a retry starts from the same path.
+                string strOriginalPath = this.groupInfo.NodePath;
                 this.groupInfo.Latitude = txtBox_Latitude.Text;
                 this.groupInfo.Longitude = txtBox_Longitude.Text;
                 this.groupInfo.NodeName = txtBox_Asset.Text;
@@ -160,16 +164,19 @@ namespace UserProvisioning.View
                     strSiteNodePath = strSiteNodePath + "\\" + txtBox_Asset.Text;
                 }
 
-                // The site chat, timeout, unmanned and user list settings below are written
-                // whatever SaveGroup returns.
+                // The site chat, timeout, unmanned and user list settings below are written only
+                // when SaveGroup saved the asset.
                 int result = UserProvisioning.Model.GroupFunctions.SaveGroup(this.config, this.groupInfo, this.config.AssetTerms[1], this.isAssetEdit);
 
-                SiteRequest.SiteSetChatAllowed(strSiteNodePath, checkBoxChatAllowed.Checked);
-                SiteNotifications.SiteNotificationSetTimeout(strSiteNodePath, (uint)timeout);
-                SiteNotifications.SiteNotificationSetUnManned(strSiteNodePath, checkBoxUnmannedWell.Checked);
+                if (result == 0)
+                {
+                    SiteRequest.SiteSetChatAllowed(strSiteNodePath, checkBoxChatAllowed.Checked);
+                    SiteNotifications.SiteNotificationSetTimeout(strSiteNodePath, (uint)timeout);
+                    SiteNotifications.SiteNotificationSetUnManned(strSiteNodePath, checkBoxUnmannedWell.Checked);
 
-                string strLastRefresh = "";
-                SiteNotifications.SiteNotificationSetUserList(strSiteNodePath, textBoxOffsiteSupportList.Text, ref strLastRefresh, 256);
+                    string strLastRefresh = "";
+                    SiteNotifications.SiteNotificationSetUserList(strSiteNodePath, textBoxOffsiteSupportList.Text, ref strLastRefresh, 256);
+                }
 
                 Cursor.Current = Cursors.Default;
 
@@ -182,6 +189,7 @@ namespace UserProvisioning.View
                 else if (result == -1)
                 {
                     this.DialogResult = DialogResult.None;
+                    this.groupInfo.NodePath = strOriginalPath;
                 }
                 else if (result == -2)
                 {

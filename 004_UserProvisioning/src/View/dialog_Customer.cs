@@ -160,10 +160,19 @@ namespace UserProvisioning.View
                 this.DialogResult = DialogResult.None;
                 return;
             }
+            // Checked before anything is saved, so the dialog can stay open for a new file.
+            if (!string.IsNullOrWhiteSpace(textBoxChatLogo.Text) && !new System.IO.FileInfo(textBoxChatLogo.Text).Exists)
+            {
+                MessageBox.Show("Selected customer company logo file does not exist - please select a new file.", config.ReplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                this.DialogResult = DialogResult.None;
+                return;
+            }
             Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
             // Keep the path as it was before groupInfo.NodePath is overwritten below. The logo and
-            // chat colours are stored against this path, not the logical one.
+            // chat colours are stored against this path, not the logical one. It is put back when
+            // the dialog stays open, so that a retry starts from the same path.
             string strPath = groupInfo.NodePath;
+            string strOriginalPath = groupInfo.NodePath;
 
             groupInfo.Latitude = txtBox_Latitude.Text;
             groupInfo.Longitude = txtBox_Longitude.Text;
@@ -190,11 +199,12 @@ namespace UserProvisioning.View
                 groupInfo.NodePath = comboBox_Region.Text + "_" + comboBox_Country.Text + "_" + txtBox_Customer.Text;
             }
             int rc = GroupFunctions.SaveGroup(config, groupInfo, "Customer", isCustomerEdit);
-            if (!string.IsNullOrWhiteSpace(textBoxChatLogo.Text))
+            // The logo and the colours are stored only for a saved customer.
+            if (rc == 0 && !string.IsNullOrWhiteSpace(textBoxChatLogo.Text))
             {
                 var oFI = new System.IO.FileInfo(textBoxChatLogo.Text);
-                // An IOException here skips the rest of the logo step, but the colour writes below
-                // still run.
+                // An IOException here skips the rest of the logo step and is reported, but the
+                // colour writes below still run.
                 try
                 {
                     if (oFI.Exists)
@@ -202,11 +212,13 @@ namespace UserProvisioning.View
                         // For example, "C:\pics\logo.png" with strPath "R\Acme" gives
                         // "R\Acme\chatLogo.png".
                         string strNewLogoPath = strPath + "\\chatLogo" + oFI.Extension;
-                        // Skip the copy when the chosen file is already the target. File.Copy
-                        // without overwrite throws if the target exists, hence the delete first.
-                        if (oFI.FullName != strNewLogoPath)
+                        // Skip the copy when the chosen file is already the target, compared as
+                        // full paths, since the stored logo path is the target as written here.
+                        // File.Copy without overwrite throws if the target exists, hence the
+                        // delete first.
+                        System.IO.FileInfo oNFI = new System.IO.FileInfo(strNewLogoPath);
+                        if (oFI.FullName != oNFI.FullName)
                         {
-                            System.IO.FileInfo oNFI = new System.IO.FileInfo(strNewLogoPath);
                             if (oNFI.Exists)
                                 oNFI.Delete();
                             System.IO.File.Copy(oFI.FullName, strNewLogoPath);
@@ -214,18 +226,17 @@ namespace UserProvisioning.View
                             CustomerRequests.CustomerSetCompanyLogoDirectory(strPath, textBoxChatLogo.Text);
                         }
                     }
-                    else
-                    {
-                        MessageBox.Show("Selected customer company logo file does not exist - please select a new file.", config.ReplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                        this.DialogResult = DialogResult.None;
-                    }
                 }
-                catch (System.IO.IOException)
+                catch (System.IO.IOException ex)
                 {
+                    MessageBox.Show("The customer company logo could not be stored. " + ex.Message, config.ReplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }
             }
-            CustomerRequests.CustomerSetCompanyPrivateChatColour(strPath, textBoxCustomerPrivateChatColour.BackColor.ToArgb());
-            CustomerRequests.CustomerSetCompanyPublicChatColour(strPath, textBoxCustomerPublicChatColour.BackColor.ToArgb());
+            if (rc == 0)
+            {
+                CustomerRequests.CustomerSetCompanyPrivateChatColour(strPath, textBoxCustomerPrivateChatColour.BackColor.ToArgb());
+                CustomerRequests.CustomerSetCompanyPublicChatColour(strPath, textBoxCustomerPublicChatColour.BackColor.ToArgb());
+            }
 
             // Any rc other than 0, -1 or -2 leaves the Cancel result that the button set.
             if (rc == 0)
@@ -235,6 +246,7 @@ namespace UserProvisioning.View
             else if (rc == -1)
             {
                 this.DialogResult = DialogResult.None;
+                groupInfo.NodePath = strOriginalPath;
             }
             else if (rc == -2)
             {
@@ -320,7 +332,7 @@ namespace UserProvisioning.View
 
         private void buttonChatBrowseDir_Click(object sender, EventArgs e)
         {
-            var oFD = new OpenFileDialog();
+            using var oFD = new OpenFileDialog();
 
             // This is replaced by the folder of the current logo when that file exists.
             oFD.InitialDirectory = @"c:\";  

@@ -119,7 +119,8 @@ namespace UserProvisioning.View
         {
             string strSearchPhrase = txtbox_UserName.Text.ToUpper();
 
-            if (m_strListUsers.Count() >= 1)
+            // The list is null when the query failed.
+            if (m_strListUsers != null && m_strListUsers.Count() >= 1)
             {
                 if (strSearchPhrase.Equals(""))
                 {
