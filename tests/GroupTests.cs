@@ -25,6 +25,12 @@ namespace Security.Tests
             return XDocument.Load(sample.Accounts).Root.Elements("Group").Select(g => (string)g.Attribute("Name")).ToArray();
         }
 
+        /// <summary>
+        /// Runs the next step from the dialog's own loop, once the last click has returned to it as
+        /// a user's next click would; it is told whether the dialog is still open then.
+        /// </summary>
+        static void Then(Form dialog, System.Action<bool> step) { dialog.BeginInvoke((System.Action)(() => step(dialog.Visible))); }
+
         static string Folder(Sample sample, params string[] path) { return Path.Combine(new[] { sample.Root }.Concat(path).ToArray()); }
 
         [Fact]
@@ -83,6 +89,7 @@ namespace Security.Tests
                     Telrelor.Scada.HostRequests.HostRequests.HostSetWebHMIDir(Path.Combine(sample.Home, "webhmi"));
                     string logo = Path.Combine(sample.Folder, "logo.png");
                     File.WriteAllText(logo, "png");
+                    bool stillOpen = false;
                     UserProvision_UI form = ProgramTests.Start(ui);
                     ui.Do(() => form.TreeViewUP.SelectedNode = ProgramTests.Node(form, "Europe", "France"));
                     ui.Do(() => form.Customer_Click(Menu("Add Customer"), null), d =>
@@ -91,12 +98,17 @@ namespace Security.Tests
                         // A logo file that is gone keeps the dialog open, with nothing saved yet.
                         Type(d, "textBoxChatLogo", logo + ".old");
                         Press(d, "btn_Create");
-                        Assert.Equal(DialogResult.None, d.DialogResult);
                         Assert.False(Directory.Exists(Folder(sample, "Europe", "France", "Globex")));
-                        Type(d, "textBoxChatLogo", logo);
-                        Ui.Field<CheckBox>(d, "chkBox_CopyFiles").Checked = true;
-                        Press(d, "btn_Create");
+                        Then(d, open =>
+                        {
+                            stillOpen = open;
+                            if (!open) return;
+                            Type(d, "textBoxChatLogo", logo);
+                            Ui.Field<CheckBox>(d, "chkBox_CopyFiles").Checked = true;
+                            Press(d, "btn_Create");
+                        });
                     });
+                    Assert.True(stillOpen);
                     string customer = Folder(sample, "Europe", "France", "Globex");
                     Assert.True(File.Exists(Path.Combine(customer, "WEBHMI", "index.html")));
                     Assert.True(Directory.Exists(Path.Combine(customer, "REPLAY_OPTIONS")));
@@ -108,9 +120,20 @@ namespace Security.Tests
                     // The copies sit beside the customer's LOGGED_DATA, so they are no field or well.
                     Assert.Empty(ProgramTests.Node(form, "Europe", "France", "Globex").Nodes);
 
-                    // Saving again with the stored logo keeps it.
+                    // Default resets the colours and keeps the dialog open; saving again with the
+                    // stored logo keeps it.
                     ui.Do(() => form.TreeViewUP.SelectedNode = ProgramTests.Node(form, "Europe", "France", "Globex"));
-                    ui.Do(() => form.Customer_Click(Menu("Edit Customer"), null), d => Press(d, "btn_Create"));
+                    stillOpen = false;
+                    ui.Do(() => form.Customer_Click(Menu("Edit Customer"), null), d =>
+                    {
+                        Press(d, "buttonColourDefaults");
+                        Then(d, open =>
+                        {
+                            stillOpen = open;
+                            if (open) Press(d, "btn_Create");
+                        });
+                    });
+                    Assert.True(stillOpen);
                     Assert.Equal("png", File.ReadAllText(Path.Combine(customer, "chatLogo.png")));
 
                     ui.Do(() => form.TreeViewUP.SelectedNode = ProgramTests.Node(form, "Europe", "France", "Acme"));
@@ -193,6 +216,7 @@ namespace Security.Tests
             using (var sample = new Sample())
                 Ui.Run(ui =>
                 {
+                    bool stillOpen = false;
                     UserProvision_UI form = ProgramTests.Start(ui);
                     ui.Do(() => form.TreeViewUP.SelectedNode = ProgramTests.Node(form, "Europe"));
                     ui.Do(() => form.Country_Click(Menu("Add Country"), null), d =>
@@ -217,10 +241,16 @@ namespace Security.Tests
                         Press(d, "btn_Create");
                         Assert.Equal(DialogResult.None, d.DialogResult);
                         // The retry stores the colours at the customer's folder.
-                        Type(d, "txtBox_UserLimit", "5");
-                        Ui.Field<TextBox>(d, "textBoxCustomerPrivateChatColour").BackColor = System.Drawing.Color.Purple;
-                        Press(d, "btn_Create");
+                        Then(d, open =>
+                        {
+                            stillOpen = open;
+                            if (!open) return;
+                            Type(d, "txtBox_UserLimit", "5");
+                            Ui.Field<TextBox>(d, "textBoxCustomerPrivateChatColour").BackColor = System.Drawing.Color.Purple;
+                            Press(d, "btn_Create");
+                        });
                     });
+                    Assert.True(stillOpen);
                     Assert.Contains("user limit has already been reached", ui.Messages[2]);
                     int colour = 0;
                     CustomerRequests.CustomerGetCompanyPrivateChatColour(Folder(sample, "Europe", "France", "Acme"), ref colour);

@@ -205,8 +205,9 @@ namespace UserProvisioning.View
 			int num = GroupFunctions.SaveGroup(this.config, this.groupInfo, this.config.AssetTerms != null && this.config.AssetTerms.Length > 0 ? this.config.AssetTerms[0] : "Asset", this.isAssetEdit);
 			Cursor.Current = Cursors.Default;
 			// SaveGroup result: 0 closes with OK, -1 sets None so the dialog stays open for a
-			// retry, -2 closes with Abort. Any other value leaves the Cancel the button already
-			// set, so the dialog closes as cancelled.
+			// retry, -2 closes with Abort. Any other value leaves the dialog open, since the button
+			// has no DialogResult of its own (that would close it on some runtimes whatever is set
+			// here).
 			bool flag2 = num == 0;
 			if (flag2)
 			{
@@ -309,7 +310,7 @@ namespace UserProvisioning.View
 			this.btn_Cancel.Text = "Cancel";
 			this.btn_Cancel.UseVisualStyleBackColor = true;
 			this.btn_Cancel.Click += new EventHandler(this.btn_Cancel_Click);
-			this.btn_Create.DialogResult = DialogResult.Cancel;
+			this.btn_Create.DialogResult = DialogResult.None;
 			this.btn_Create.Location = new Point(241, 220);
 			this.btn_Create.Name = "btn_Create";
 			this.btn_Create.Size = new Size(84, 29);

@@ -68,7 +68,7 @@ namespace UserProvisioning.View
             // 
             // btn_Create
             // 
-            this.btn_Create.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.btn_Create.DialogResult = System.Windows.Forms.DialogResult.None;
             this.btn_Create.Location = new System.Drawing.Point(219, 393);
             this.btn_Create.Name = "btn_Create";
             this.btn_Create.Size = new System.Drawing.Size(84, 29);

@@ -90,8 +90,8 @@ namespace UserProvisioning.View
             if (!int.TryParse(textBoxNotificationSiteTimeout.Text, out timeout) || string.IsNullOrWhiteSpace(textBoxNotificationSiteTimeout.Text) || timeout < 0)
             {
                 MessageBox.Show("Please enter a valid timeout in seconds.", _config.ReplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                // btn_Create's DialogResult is Cancel, so the form would close as cancelled unless
-                // DialogResult is reset to None here.
+                // None keeps the dialog open; btn_Create has no DialogResult of its own, which
+                // would close it on some runtimes whatever is set here.
                 DialogResult = DialogResult.None;
                 return;
             }
@@ -180,8 +180,7 @@ namespace UserProvisioning.View
 
                 Cursor.Current = Cursors.Default;
 
-                // Any result other than 0, -1 or -2 leaves the Cancel already set from the
-                // button's DialogResult, which closes the dialog.
+                // Any result other than 0, -1 or -2 leaves the dialog open.
                 if (result == 0)
                 {
                     this.DialogResult = DialogResult.OK;

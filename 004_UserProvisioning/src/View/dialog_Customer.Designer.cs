@@ -83,7 +83,7 @@ namespace UserProvisioning.View
             // 
             // btn_Create
             // 
-            this.btn_Create.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.btn_Create.DialogResult = System.Windows.Forms.DialogResult.None;
             this.btn_Create.Location = new System.Drawing.Point(241, 356);
             this.btn_Create.Name = "btn_Create";
             this.btn_Create.Size = new System.Drawing.Size(84, 29);
@@ -244,7 +244,7 @@ namespace UserProvisioning.View
             // 
             // buttonColourDefaults
             // 
-            this.buttonColourDefaults.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.buttonColourDefaults.DialogResult = System.Windows.Forms.DialogResult.None;
             this.buttonColourDefaults.Location = new System.Drawing.Point(320, 76);
             this.buttonColourDefaults.Name = "buttonColourDefaults";
             this.buttonColourDefaults.Size = new System.Drawing.Size(68, 27);

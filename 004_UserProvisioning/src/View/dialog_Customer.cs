@@ -155,8 +155,8 @@ namespace UserProvisioning.View
             if (string.IsNullOrWhiteSpace(txtBox_Customer.Text))
             {
                 MessageBox.Show("Please enter a customer name.", config.ReplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                // The designer gives btn_Create a DialogResult of Cancel, so without resetting it
-                // to None here the dialog would close as cancelled.
+                // None keeps the dialog open; btn_Create has no DialogResult of its own, which
+                // would close it on some runtimes whatever is set here.
                 this.DialogResult = DialogResult.None;
                 return;
             }
@@ -238,7 +238,7 @@ namespace UserProvisioning.View
                 CustomerRequests.CustomerSetCompanyPublicChatColour(strPath, textBoxCustomerPublicChatColour.BackColor.ToArgb());
             }
 
-            // Any rc other than 0, -1 or -2 leaves the Cancel result that the button set.
+            // Any rc other than 0, -1 or -2 leaves the dialog open.
             if (rc == 0)
             {
                 this.DialogResult = DialogResult.OK;
@@ -377,8 +377,8 @@ namespace UserProvisioning.View
                     textBoxCustomerPrivateChatColour.BackColor = Color.FromArgb(0, 167, 157);
                 else
                     textBoxCustomerPrivateChatColour.BackColor = Color.Green;
-                // buttonColourDefaults has a designer DialogResult of Cancel. None keeps the
-                // dialog open on both answers.
+                // None keeps the dialog open on both answers; the button has no DialogResult of
+                // its own.
                 this.DialogResult = DialogResult.None;
             }
             else
