@@ -238,7 +238,7 @@ public class AlarmRequest {
     /// <param name="sortOrder">Alarm table sorting order.</param>
     /// <param name="options">Defines what types of alarm and channel data to be returned.</param>
     /// <param name="alarms">Client alarm data.</param>
-    /// <returns>Number of alarms matching the specified selection criteria and sorting order.</returns>
+    /// <returns>Number of alarms matching the specified selection criteria and sorting order that were copied into alarms (at most its length).</returns>
     public static int GetAlarms(
         string server,
         ref MS_SELECTION_CRITERIA selCriteria,
