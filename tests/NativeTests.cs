@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Security.Tests
 {
-    /// <summary>The 001 library's requests to the product, over the native stand-in.</summary>
+    /// <summary>The TelrelorScada library's requests to the product, over the native stand-in.</summary>
     public class NativeTests
     {
         static AlarmRequest.MS_CLIENT_ALARM[] Alarms()
