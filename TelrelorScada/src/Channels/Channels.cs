@@ -111,7 +111,7 @@ namespace Telrelor.Scada.Channels
         public static int GetChannelValues(string server, string channels, ref List<Common.Common.time_et> timestamp, ref List<MS_D_STATUS> status, ref List<float> values)
         {
             byte[] result = new byte[32768];
-            int achMsg = 0;
+            int offset = 0;
 
             // Only channels the server reports are sent, and the parser below walks this filtered
             // list. Parsing the raw input instead would misalign every offset.
@@ -124,7 +124,7 @@ namespace Telrelor.Scada.Channels
 
             // The reply must start with the ASCII character "1"; any other first byte means the
             // call failed, and the method returns -1 without parsing anything.
-            if (!Encoding.UTF8.GetString(result, achMsg, 1).Equals("1"))
+            if (!Encoding.UTF8.GetString(result, offset, 1).Equals("1"))
                 return -1;
 
             // GetValidSources always ends its result with a comma. Trimming it stops Split from
@@ -145,7 +145,7 @@ namespace Telrelor.Scada.Channels
 
 
             // Records start at byte 2, just after the two-byte reply header.
-            achMsg = 2;
+            offset = 2;
 
             foreach (string dataPoint in dataPoints)
             {
@@ -157,18 +157,18 @@ namespace Telrelor.Scada.Channels
                 if (char.IsLetter(data[0]))
                 {
                     time_Et = new Common.Common.time_et();
-                    time_Et.time = BitConverter.ToInt32(result, achMsg);
-                    time_Et.ms = BitConverter.ToInt16(result, achMsg + 4);
+                    time_Et.time = BitConverter.ToInt32(result, offset);
+                    time_Et.ms = BitConverter.ToInt16(result, offset + 4);
 
                     timestamp.Add(time_Et);
-                    achMsg += 6;
+                    offset += 6;
                 }
                 else if (char.IsNumber(data[0]))
                 {
                     data_value = 0.0f;
 
-                    byteArray[0] = result[achMsg];
-                    byteArray[1] = result[achMsg + 1];
+                    byteArray[0] = result[offset];
+                    byteArray[1] = result[offset + 1];
 
                     CopyByteToDSTATUS(byteArray, ref data_status);
                     status.Add(data_status);
@@ -182,20 +182,20 @@ namespace Telrelor.Scada.Channels
                     if (data_status.error == 1)
                     {
                         data_value = float.NaN;
-                        achMsg += 4;
+                        offset += 4;
                     }
                     else if (data_status.an_dig == 1)
                     {
-                        data_value = (float)BitConverter.ToSingle(result, achMsg + 4);
-                        achMsg += 8;
+                        data_value = BitConverter.ToSingle(result, offset + 4);
+                        offset += 8;
                     }
                     else
                     {
                         data_value = (float)data_status.status;
-                        achMsg += 4;
+                        offset += 4;
                     }
 
-                    values.Add((float)data_value);
+                    values.Add(data_value);
                 }
             }
             // The native return code is passed through after a successful parse. Decoded data
@@ -343,11 +343,11 @@ namespace Telrelor.Scada.Channels
 
         byte[] result = new byte[32768];
             int ret;
-            int achMsg = 0;
+            int offset = 0;
 
             ret = MSGetChannelConfigs(server, channels, result);
 
-            if (!Encoding.UTF8.GetString(result, achMsg, 1).Equals("1"))
+            if (!Encoding.UTF8.GetString(result, offset, 1).Equals("1"))
                 return -1;
 
             channels = channels.TrimEnd(',');
@@ -363,7 +363,7 @@ namespace Telrelor.Scada.Channels
             MS_CHAN_CONFIG config = new MS_CHAN_CONFIG();
             Common.Common.time_et time_Et = new Common.Common.time_et();
 
-            achMsg = 2;
+            offset = 2;
 
             foreach (string dataPoint in dataPoints)
             {
@@ -372,32 +372,32 @@ namespace Telrelor.Scada.Channels
                 if (char.IsLetter(data[0]))
                 {
                     time_Et= new Common.Common.time_et();
-                    time_Et.time = BitConverter.ToInt32(result,achMsg);
-                    time_Et.ms = BitConverter.ToInt16(result,achMsg + 4);
+                    time_Et.time = BitConverter.ToInt32(result,offset);
+                    time_Et.ms = BitConverter.ToInt16(result,offset + 4);
 
                     timestamp.Add(time_Et);
-                    achMsg += 6;
+                    offset += 6;
                 }
                 else if (char.IsNumber(data[0]))
                 {
                     // The native helper fills a UTF-16 buffer of (15 + 1) * 2 = 32 bytes, which is
                     // the tag plus a terminator. Null characters are removed after decoding.
                     byte[] tag = new byte[(TAG_SIZE + 1) * 2];
-                    Get_Channel_Tag(result, achMsg, tag);
+                    Get_Channel_Tag(result, offset, tag);
                     config.tag = Encoding.Unicode.GetString(tag, 0, (TAG_SIZE + 1) * 2).Replace("\0", "");
 
                     // The description buffer is 32 * 2 + 2 = 66 bytes of UTF-16, which includes
                     // room for the terminator.
                     byte[] desc = new byte[DESC_SIZE * 2 + 2];
-                    Get_Channel_Desc(result, achMsg, desc);
+                    Get_Channel_Desc(result, offset, desc);
                     config.desc = Encoding.Unicode.GetString(desc, 0, DESC_SIZE * 2 + 2).Replace("\0", "");
 
                     // The Int32 type sits at record offset 24, and the two flag bytes follow it at
                     // 28 and 29.
-                    config.type = BitConverter.ToInt32(result, achMsg + 3 * 8);
+                    config.type = BitConverter.ToInt32(result, offset + 3 * 8);
 
-                    byteArray[0] = result[achMsg + 3 * 8 + 4];
-                    byteArray[1] = result[achMsg + 3 * 8 + 5];
+                    byteArray[0] = result[offset + 3 * 8 + 4];
+                    byteArray[1] = result[offset + 3 * 8 + 5];
 
                     #region Analog sensor
                     // When bit 0 of the type is clear, the channel is analog. When it is set, the
@@ -408,52 +408,52 @@ namespace Telrelor.Scada.Channels
 
                         // The units buffer is 8 * 2 + 2 = 18 bytes of UTF-16.
                         byte[] units = new byte[UNITS_SIZE * 2 + 2];
-                        Get_Channel_Units(result, achMsg, units);
+                        Get_Channel_Units(result, offset, units);
                         config.chan.an.units = Encoding.Unicode.GetString(units, 0, UNITS_SIZE * 2 + 2).Replace("\0", "");
 
                         // These floats are read at 4-byte steps from offset 36 (scale) through
                         // offset 68 (sig_change).
-                        config.chan.an.scale = BitConverter.ToSingle(result, achMsg + 4 * 9);
-                        config.chan.an.offset = BitConverter.ToSingle(result, achMsg + 4 * 10);
+                        config.chan.an.scale = BitConverter.ToSingle(result, offset + 4 * 9);
+                        config.chan.an.offset = BitConverter.ToSingle(result, offset + 4 * 10);
 
-                        config.chan.an.ev_high = BitConverter.ToSingle(result, achMsg + 4 * 11);
-                        config.chan.an.ev_low = BitConverter.ToSingle(result, achMsg + 4 * 12);
+                        config.chan.an.ev_high = BitConverter.ToSingle(result, offset + 4 * 11);
+                        config.chan.an.ev_low = BitConverter.ToSingle(result, offset + 4 * 12);
 
-                        config.chan.an.al_high = BitConverter.ToSingle(result, achMsg + 4 * 13);
-                        config.chan.an.hs_high = BitConverter.ToSingle(result, achMsg + 4 * 14);
-                        config.chan.an.al_low = BitConverter.ToSingle(result, achMsg + 4 * 15);
-                        config.chan.an.hs_low = BitConverter.ToSingle(result, achMsg + 4 * 16);
+                        config.chan.an.al_high = BitConverter.ToSingle(result, offset + 4 * 13);
+                        config.chan.an.hs_high = BitConverter.ToSingle(result, offset + 4 * 14);
+                        config.chan.an.al_low = BitConverter.ToSingle(result, offset + 4 * 15);
+                        config.chan.an.hs_low = BitConverter.ToSingle(result, offset + 4 * 16);
 
-                        config.chan.an.sig_change = BitConverter.ToSingle(result, achMsg + 4 * 17);
+                        config.chan.an.sig_change = BitConverter.ToSingle(result, offset + 4 * 17);
 
                         // Each message is read as 32 single-byte characters: the high message at
                         // offset 74 and the low message at offset 106. Zero padding is then
                         // stripped.
-                        config.chan.an.al_hi_message = Encoding.UTF8.GetString(result, achMsg + 18 * 4 + 2, MSG_SIZE).Replace("\0", "");
-                        config.chan.an.al_lo_message = Encoding.UTF8.GetString(result, achMsg + 26 * 4 + 2, MSG_SIZE).Replace("\0", "");
+                        config.chan.an.al_hi_message = Encoding.UTF8.GetString(result, offset + 18 * 4 + 2, MSG_SIZE).Replace("\0", "");
+                        config.chan.an.al_lo_message = Encoding.UTF8.GetString(result, offset + 26 * 4 + 2, MSG_SIZE).Replace("\0", "");
 
 
                         // Each priority keeps only the low byte of the 16-bit word, so the high
                         // priority comes from byte 72 and the low priority from byte 73.
-                        config.chan.an.al_hi_priority = (ushort)(BitConverter.ToUInt16(result, achMsg + 4 * 18) % 256);
-                        config.chan.an.al_lo_priority = (ushort)(BitConverter.ToUInt16(result, achMsg + 4 * 18 + 1) % 256);
+                        config.chan.an.al_hi_priority = (ushort)(BitConverter.ToUInt16(result, offset + 4 * 18) % 256);
+                        config.chan.an.al_lo_priority = (ushort)(BitConverter.ToUInt16(result, offset + 4 * 18 + 1) % 256);
                         // The error priority comes from byte 165, and the error delay is the
                         // 16-bit word at 166..167.
-                        config.chan.an.al_er_priority = (ushort)(BitConverter.ToUInt16(result, achMsg + 41 * 4 + 1) % 256);
-                        config.chan.an.al_er_delay = (ushort)(BitConverter.ToUInt16(result, achMsg + 41 * 4 + 2));
+                        config.chan.an.al_er_priority = (ushort)(BitConverter.ToUInt16(result, offset + 41 * 4 + 1) % 256);
+                        config.chan.an.al_er_delay = (ushort)(BitConverter.ToUInt16(result, offset + 41 * 4 + 2));
 
-                        config.chan.an.sc_high = BitConverter.ToSingle(result, achMsg + 4 * 42);
+                        config.chan.an.sc_high = BitConverter.ToSingle(result, offset + 4 * 42);
 
-                        config.chan.an.sc_low = BitConverter.ToSingle(result, achMsg + 4 * 43);
+                        config.chan.an.sc_low = BitConverter.ToSingle(result, offset + 4 * 43);
 
-                        config.chan.an.wn_high = BitConverter.ToSingle(result, achMsg + 4 * 44);
+                        config.chan.an.wn_high = BitConverter.ToSingle(result, offset + 4 * 44);
 
-                        config.chan.an.wn_low = BitConverter.ToSingle(result, achMsg + 4 * 45);
+                        config.chan.an.wn_low = BitConverter.ToSingle(result, offset + 4 * 45);
 
                         // The high delay and the low delay are consecutive 16-bit words at offsets
                         // 184 and 186.
-                        config.chan.an.al_hi_delay = (ushort)(BitConverter.ToUInt16(result, achMsg + 4 * 46));
-                        config.chan.an.al_lo_delay = (ushort)(BitConverter.ToUInt16(result, achMsg + 4 * 46 + 2));
+                        config.chan.an.al_hi_delay = (ushort)(BitConverter.ToUInt16(result, offset + 4 * 46));
+                        config.chan.an.al_lo_delay = (ushort)(BitConverter.ToUInt16(result, offset + 4 * 46 + 2));
                     }
                     #endregion Analog sensor
 
@@ -464,24 +464,24 @@ namespace Telrelor.Scada.Channels
 
                         // The on and off descriptions each get 32 * 2 + 2 = 66 bytes of UTF-16.
                         byte[] onDesc = new byte[DIG_DESC_SIZE * 2 + 2];
-                        Get_Channel_On_Desc(result, achMsg, onDesc);
+                        Get_Channel_On_Desc(result, offset, onDesc);
                         config.chan.dig.on_desc = Encoding.Unicode.GetString(onDesc, 0, DIG_DESC_SIZE * 2 + 2).Replace("\0", "");
 
                         byte[] offDesc = new byte[DIG_DESC_SIZE * 2 + 2];
-                        Get_Channel_Off_Desc(result, achMsg, offDesc);
+                        Get_Channel_Off_Desc(result, offset, offDesc);
                         config.chan.dig.off_desc = Encoding.Unicode.GetString(offDesc, 0, DIG_DESC_SIZE * 2 + 2).Replace("\0", "");
                         
                         // For a digital channel, the priority is the low byte at offset 96, and
                         // the 32-byte message is read from offset 97.
-                        config.chan.dig.al_priority = (ushort)(BitConverter.ToUInt16(result, achMsg + 24 * 4) % 256);
+                        config.chan.dig.al_priority = (ushort)(BitConverter.ToUInt16(result, offset + 24 * 4) % 256);
 
-                        config.chan.dig.al_message = Encoding.UTF8.GetString(result, achMsg + 24 * 4 + 1, MSG_SIZE).Replace("\0", "");
+                        config.chan.dig.al_message = Encoding.UTF8.GetString(result, offset + 24 * 4 + 1, MSG_SIZE).Replace("\0", "");
 
                         // The error priority is the low byte of the word at 186. The error delay
                         // and the alarm delay are the words at 188 and 190.
-                        config.chan.dig.al_er_priority = (ushort)(BitConverter.ToUInt16(result, achMsg + 46 * 4 + 2) % 256);
-                        config.chan.dig.al_er_delay = (ushort)(BitConverter.ToUInt16(result, achMsg + 46 * 4 + 2 * 2));
-                        config.chan.dig.al_delay = (ushort)(BitConverter.ToUInt16(result, achMsg + 46 * 4 + 2 * 3));
+                        config.chan.dig.al_er_priority = (ushort)(BitConverter.ToUInt16(result, offset + 46 * 4 + 2) % 256);
+                        config.chan.dig.al_er_delay = (ushort)(BitConverter.ToUInt16(result, offset + 46 * 4 + 2 * 2));
+                        config.chan.dig.al_delay = (ushort)(BitConverter.ToUInt16(result, offset + 46 * 4 + 2 * 3));
                     }
                     #endregion Digital sensor
 
@@ -489,7 +489,7 @@ namespace Telrelor.Scada.Channels
 
                     // Every config record takes a fixed 216 bytes, whichever branch decoded it, so
                     // the offsets below are relative to the start of each record.
-                    achMsg += 216;
+                    offset += 216;
                 }
             }
 

@@ -101,23 +101,21 @@ namespace Telrelor.Scada.Login
         
         public static List<USER_LOGIN_LIST_ENTRY> UserLoginListGetAllActive()
         {
-            List<USER_LOGIN_LIST_ENTRY> userLoginListGlobal = new List<USER_LOGIN_LIST_ENTRY>();
-            List<USER_LOGIN_LIST_ENTRY> userLoginListLocal = new List<USER_LOGIN_LIST_ENTRY>();
+            List<USER_LOGIN_LIST_ENTRY> userLoginListActive = new List<USER_LOGIN_LIST_ENTRY>();
+            List<USER_LOGIN_LIST_ENTRY> userLoginListAll = UserLoginListGetAll();
 
-            userLoginListLocal = UserLoginListGetAll();
-
-            foreach (var userLogEntry in userLoginListLocal)
+            foreach (var userLogEntry in userLoginListAll)
             {
                 // Active means logged in and not yet logged out (bLoggedIn). bLoggedOut only tells
                 // that the user has logged out at least once, so a user who logged out and then
                 // logged in again is active too.
                 if (userLogEntry.bLoggedIn == true)
                 {
-                    userLoginListGlobal.Add(userLogEntry);
+                    userLoginListActive.Add(userLogEntry);
                 }
             }
 
-            return userLoginListGlobal;
+            return userLoginListActive;
         }
 
         static int OrcUserLoginListGetAll(int maxUsers, ref USER_LOGIN_LIST_ENTRY[] userLogList)

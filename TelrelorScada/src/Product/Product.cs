@@ -33,7 +33,7 @@ namespace Telrelor.Scada.Product
         {
             // Any positive native result counts as installed; zero and negative results both give
             // false.
-            return (Is_Service_Installed(source) > 0) ? true : false;
+            return Is_Service_Installed(source) > 0;
         }
 
     }
