@@ -28,7 +28,7 @@ namespace Security.Tests
                 int port = ((IPEndPoint)free.LocalEndpoint).Port;
                 free.Stop();
                 Url = "http://127.0.0.1:" + port + "/";
-                string script = Path.Combine(Sample.Repository, "002_PasswordReset", "serve.sh");
+                string script = Path.Combine(Sample.Repository, "PasswordReset", "serve.sh");
                 server = Process.Start(new ProcessStartInfo("bash", "\"" + script + "\" " + port) { UseShellExecute = false });
                 for (int i = 0; i < 120; i++)
                 {

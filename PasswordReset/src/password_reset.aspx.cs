@@ -37,10 +37,10 @@ namespace Password_Reset
 
             try
             {
-                using DirectoryEntry user2 = localMachine.Children.Find(user, "User");
-                if (user2 != null)
+                using DirectoryEntry userEntry = localMachine.Children.Find(user, "User");
+                if (userEntry != null)
                 {
-                    user2.Invoke("SetPassword", new object[] { password });
+                    userEntry.Invoke("SetPassword", new object[] { password });
                     return true;
                 }
                 else

@@ -59,10 +59,9 @@ namespace Password_Reset
         }
 
         // decrypt the token to get its expiry time
-        public static string getTTL(string expTime)
+        public static string getTTL(string token)
         {
-            string expiryTime = Encryption.DecryptData(expTime);
-            return expiryTime;
+            return Encryption.DecryptData(token);
         }
     }
 }
