@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Security.Tests
 {
-    /// <summary>The account jobs of 001, 002 and 003 over the account store stand-in.</summary>
+    /// <summary>The account jobs of TelrelorScada, PasswordReset and UserQuery over the account store stand-in.</summary>
     public class AccountTests
     {
         [Fact]

@@ -327,8 +327,7 @@ namespace User_Query
         /// </summary>
         public static bool IsOSWindow2016()
         {
-            OperatingSystem os = default(OperatingSystem);
-            os = Environment.OSVersion;
+            OperatingSystem os = Environment.OSVersion;
 
             // The text is parsed as a decimal with "." as separator in every culture. For example,
             // "6.3" becomes 6.3.
@@ -517,15 +516,15 @@ namespace User_Query
 
         public static Impersonator GetSTOImpersonation()
         {
-            Impersonator cISApplication = null;
+            Impersonator impersonator = null;
 
             // Returns null when the product is not installed, so callers must handle that case.
             if (Replication.IsReplicationProductInstalled())
             {
-                cISApplication = new Impersonator("up_administrator", "", "PASSWORD_PLACEHOLDER");
+                impersonator = new Impersonator("up_administrator", "", "PASSWORD_PLACEHOLDER");
             }
 
-            return cISApplication;
+            return impersonator;
         }
 
         //Method created because the added LOGGED_DATA folder had to be added in the path names for access control during asset viewer UI operation. This was problematic because querying assets did not include the logged data directory in their path. 

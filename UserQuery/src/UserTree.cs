@@ -115,8 +115,8 @@ namespace User_Query
                             }    
                             if (nLevel > 2)
                             {                                 
-                                var count = from XElement x in regionEl.Elements("Country") where x.Element("Name").Value.Equals(strSplit[1]) select x;
-                                foreach (XElement countryEl in count)
+                                var country = from XElement x in regionEl.Elements("Country") where x.Element("Name").Value.Equals(strSplit[1]) select x;
+                                foreach (XElement countryEl in country)
                                 {
                                     if (nLevel == 3)
                                     {
@@ -172,7 +172,7 @@ namespace User_Query
                                     }                                    
                                 }
 
-                                if (count.Count() == 0)
+                                if (country.Count() == 0)
                                 {
                                     XElement newEl = new XElement(CreateNode(2, PlaceholderDir(strSplit, 2), 2));
                                     regionEl.Add(newEl);

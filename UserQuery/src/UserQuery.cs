@@ -404,9 +404,9 @@ namespace User_Query
                 PrincipalContext principalContext = new PrincipalContext(Utils.GetContextType());
                 UserPrincipal userPrincipal = Utils.GetUser(principalContext, strUserName);
 
-                foreach (Principal GroupPrincipal in userPrincipal.GetGroups())
+                foreach (Principal groupPrincipal in userPrincipal.GetGroups())
                 {
-                    if (GroupPrincipal.Name.Equals(strGroupName))
+                    if (groupPrincipal.Name.Equals(strGroupName))
                     {
                         return true;
                     }
