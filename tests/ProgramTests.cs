@@ -125,10 +125,10 @@ namespace Security.Tests
                     Assert.NotEqual("", monitor.Items[1].SubItems[4].Text);
 
                     // By user type (the company), then the same column again in reverse.
-                    ui.Do(() => Ui.Call(form, "listView3_ColumnClick", monitor, new ColumnClickEventArgs(1)));
+                    ui.Do(() => Ui.Call(form, "monitorlistView_ColumnClick", monitor, new ColumnClickEventArgs(1)));
                     Assert.Equal(new[] { "bob", "alice" }, Names(monitor));
                     Assert.Equal("> User Type", monitor.Columns[1].Text);
-                    ui.Do(() => Ui.Call(form, "listView3_ColumnClick", monitor, new ColumnClickEventArgs(1)));
+                    ui.Do(() => Ui.Call(form, "monitorlistView_ColumnClick", monitor, new ColumnClickEventArgs(1)));
                     Assert.Equal(new[] { "alice", "bob" }, Names(monitor));
 
                     // A new logon shows at the next poll.

@@ -847,9 +847,9 @@ namespace UserProvisioning.View
         /// Matches on Name below each root, never a root itself. Every match is selected and
         /// expanded, so with duplicate names the last match in depth-first order stays selected.
         /// </summary>
-        private void PrintRecursive(TreeNode treeNode, string search)
+        private void SelectMatchingNodesBelow(TreeNode treeNode, string search)
         {           
-            // Print each node recursively.
+            // Visit each node recursively.
             foreach (TreeNode tn in treeNode.Nodes)
             {
                 if (tn.Name == search)
@@ -857,16 +857,16 @@ namespace UserProvisioning.View
                     this.TreeViewUP.SelectedNode = tn;
                     this.TreeViewUP.SelectedNode.Expand();
                 }
-                PrintRecursive(tn, search);
+                SelectMatchingNodesBelow(tn, search);
             }
         }
 
-        private void CallRecursive(TreeView treeView, string search)
+        private void SelectMatchingNodes(TreeView treeView, string search)
         {           
-            // Print each node recursively.
+            // Visit each node recursively.
             foreach (TreeNode n in treeView.Nodes)
             {
-                PrintRecursive(n, search);
+                SelectMatchingNodesBelow(n, search);
             }
         }
 
@@ -878,7 +878,7 @@ namespace UserProvisioning.View
                 TreeViewUP.SelectedNode.Expand();
             }
 
-            // Print each node recursively.
+            // Visit each node recursively.
             foreach (TreeNode tn in treeNode.Nodes)
             {
                 SetRefreshedNode(tn, strSelectedNode);
@@ -936,7 +936,7 @@ namespace UserProvisioning.View
                 if (propertiesForm.ShowDialog() == DialogResult.OK)
                 {
                     UpdateTreeView();
-                    CallRecursive(this.TreeViewUP, strSelectedNode);
+                    SelectMatchingNodes(this.TreeViewUP, strSelectedNode);
                    
                 }
             }
@@ -969,7 +969,7 @@ namespace UserProvisioning.View
                 if (propertiesForm.ShowDialog() == DialogResult.OK)
                 {
                     UpdateTreeView();
-                    CallRecursive(this.TreeViewUP, strSelectedNode);
+                    SelectMatchingNodes(this.TreeViewUP, strSelectedNode);
                 }
             }
         }
@@ -1013,7 +1013,7 @@ namespace UserProvisioning.View
                 if (propertiesForm.ShowDialog() == DialogResult.OK)
                 {
                     UpdateTreeView();
-                    CallRecursive(this.TreeViewUP, strSelectedNode);
+                    SelectMatchingNodes(this.TreeViewUP, strSelectedNode);
                 }
             }
         }
@@ -1042,7 +1042,7 @@ namespace UserProvisioning.View
                 if (propertiesForm.ShowDialog() == DialogResult.OK)
                 {
                     UpdateTreeView();
-                    CallRecursive(this.TreeViewUP, strSelectedNode);
+                    SelectMatchingNodes(this.TreeViewUP, strSelectedNode);
                 }
             }
         }
@@ -1070,7 +1070,7 @@ namespace UserProvisioning.View
                     if (propertiesForm.ShowDialog() == DialogResult.OK)
                     {
                         UpdateTreeView();
-                        CallRecursive(this.TreeViewUP, strSelectedNode);
+                        SelectMatchingNodes(this.TreeViewUP, strSelectedNode);
                     }
                 }
             }
@@ -1094,7 +1094,7 @@ namespace UserProvisioning.View
                     Actions.DeleteGroup(logicalPath);
 
                     UpdateTreeView();
-                    CallRecursive(this.TreeViewUP, strSelectedNode);                    
+                    SelectMatchingNodes(this.TreeViewUP, strSelectedNode);                    
                     Cursor.Current = Cursors.Default;
 
                 }
@@ -1529,7 +1529,7 @@ namespace UserProvisioning.View
                         // restored by node Name.
                         SaveJobInformationHeaderData(this._config.ServerName, selectedGroup, "", jobInfoHeader);
                         UpdateTreeView();
-                        CallRecursive(this.TreeViewUP, strSelectedNode);
+                        SelectMatchingNodes(this.TreeViewUP, strSelectedNode);
                     }
                 }
                 else
@@ -2288,7 +2288,7 @@ namespace UserProvisioning.View
         /// Name" again. Clicking another column resets to ascending. Header texts must not already
         /// begin with either marker.
         /// </summary>
-        private void listView3_ColumnClick(object sender, ColumnClickEventArgs e)
+        private void monitorlistView_ColumnClick(object sender, ColumnClickEventArgs e)
         {
             ColumnHeader new_sorting_column = monitorlistView.Columns[e.Column];
 
@@ -2886,7 +2886,7 @@ namespace UserProvisioning.View
             this.monitorlistView.TabIndex = 1;
             this.monitorlistView.UseCompatibleStateImageBehavior = false;
             this.monitorlistView.View = System.Windows.Forms.View.Details;
-            this.monitorlistView.ColumnClick += new System.Windows.Forms.ColumnClickEventHandler(this.listView3_ColumnClick);
+            this.monitorlistView.ColumnClick += new System.Windows.Forms.ColumnClickEventHandler(this.monitorlistView_ColumnClick);
             // 
             // columnHeader6
             // 

@@ -322,41 +322,41 @@ namespace UserProvisioning.View
                 }
 
 
-                var objectNam = groups_ListView.FocusedItem.Text.Trim();
+                var logicalGroupName = groups_ListView.FocusedItem.Text.Trim();
                 string strGroupName = null;
-                if (objectNam.StartsWith("UP_Users"))
+                if (logicalGroupName.StartsWith("UP_Users"))
                 {
                     strGroupName = "Users";
 
-                    if (objectNam.Equals("UP_Users"))
+                    if (logicalGroupName.Equals("UP_Users"))
                     {
-                        objectNam = "";
+                        logicalGroupName = "";
                     }
                     else
                     {
                         // Strips the prefix together with its underscore, 9 characters for
                         // "UP_Users_".
-                        objectNam = objectNam.Remove(0, "UP_Users_".Length);
+                        logicalGroupName = logicalGroupName.Remove(0, "UP_Users_".Length);
                     }
                 }
 
-                if (objectNam.StartsWith("UP_Administrators"))
+                if (logicalGroupName.StartsWith("UP_Administrators"))
                 {
                     strGroupName = "Administrators";
 
-                    if (objectNam.Equals("UP_Administrators"))
+                    if (logicalGroupName.Equals("UP_Administrators"))
                     {
-                        objectNam = "";
+                        logicalGroupName = "";
                     }
                     else
                     {
-                        objectNam = objectNam.Remove(0, "UP_Administrators_".Length);
+                        logicalGroupName = logicalGroupName.Remove(0, "UP_Administrators_".Length);
                     }
                 }
 
                 try
                 {
-                    Actions.RemoveUserPermission(objectNam, strGroupName, strUser);
+                    Actions.RemoveUserPermission(logicalGroupName, strGroupName, strUser);
                     // Reloads the permissions so the removed entry disappears.
                     populateGroup_ListView(strUser);
                 }

@@ -133,12 +133,10 @@ namespace UserProvisioning.View
 		/// </summary>
 		private void dialog_AssetOne_Load(object sender, EventArgs e)
 		{
-			bool flag = this.config.AssetTerms != null && this.config.AssetTerms.Length > 0;
 			// Without asset terms the designer texts "Add Asset" and "Field Name:" stay.
-			if (flag)
+			if (this.config.AssetTerms != null && this.config.AssetTerms.Length > 0)
 			{
-				bool flag2 = this.isAssetEdit;
-				if (flag2)
+				if (this.isAssetEdit)
 				{
 					this.Text = "Edit " + this.config.AssetTerms[0];
 				}
@@ -161,8 +159,7 @@ namespace UserProvisioning.View
 			{
 				this.txtBox_Asset.Text = this.groupInfo.NodeName;
 				this.m_strOriginalName = this.groupInfo.NodeName;
-				bool flag3 = !string.IsNullOrEmpty(this.groupInfo.UserLimit);
-				if (flag3)
+				if (!string.IsNullOrEmpty(this.groupInfo.UserLimit))
 				{
 					this.chkBox_SetLimit.Checked = true;
 					this.txtBox_UserLimit.Text = this.groupInfo.UserLimit;
@@ -183,8 +180,7 @@ namespace UserProvisioning.View
 			this.groupInfo.Longitude = this.txtBox_Longitude.Text;
 			this.groupInfo.NodeName = this.txtBox_Asset.Text;
 			this.groupInfo.NodePath = this.logicalPath;
-			bool @checked = this.chkBox_SetLimit.Checked;
-			if (@checked)
+			if (this.chkBox_SetLimit.Checked)
 			{
 				this.groupInfo.UserLimit = this.txtBox_UserLimit.Text;
 			}
@@ -194,36 +190,32 @@ namespace UserProvisioning.View
 				this.groupInfo.UserLimit = "";
 			}
 			this.groupInfo.CopyFiles = false;
-			bool flag = !this.isAssetEdit;
-			if (flag)
+			if (!this.isAssetEdit)
 			{
 				// A new asset's path is the parent path plus "_" and its name, e.g. "Plant" and
 				// "Pump1" give "Plant_Pump1"; an edit keeps the path as given.
 				this.groupInfo.NodePath = this.groupInfo.NodePath + "_" + this.txtBox_Asset.Text;
 			}
 			// Without asset terms the group is saved as an "Asset", as the designer texts name it.
-			int num = GroupFunctions.SaveGroup(this.config, this.groupInfo, this.config.AssetTerms != null && this.config.AssetTerms.Length > 0 ? this.config.AssetTerms[0] : "Asset", this.isAssetEdit);
+			int result = GroupFunctions.SaveGroup(this.config, this.groupInfo, this.config.AssetTerms != null && this.config.AssetTerms.Length > 0 ? this.config.AssetTerms[0] : "Asset", this.isAssetEdit);
 			Cursor.Current = Cursors.Default;
 			// SaveGroup result: 0 closes with OK, -1 sets None so the dialog stays open for a
 			// retry, -2 closes with Abort. Any other value leaves the dialog open, since the button
 			// has no DialogResult of its own (that would close it on some runtimes whatever is set
 			// here).
-			bool flag2 = num == 0;
-			if (flag2)
+			if (result == 0)
 			{
 				this.DialogResult = DialogResult.OK;
 			}
 			else
 			{
-				bool flag3 = num == -1;
-				if (flag3)
+				if (result == -1)
 				{
 					this.DialogResult = DialogResult.None;
 				}
 				else
 				{
-					bool flag4 = num == -2;
-					if (flag4)
+					if (result == -2)
 					{
 						this.DialogResult = DialogResult.Abort;
 					}
@@ -238,8 +230,7 @@ namespace UserProvisioning.View
 
 		private void chkBox_SetLimit_CheckedChanged(object sender, EventArgs e)
 		{
-			bool @checked = this.chkBox_SetLimit.Checked;
-			if (@checked)
+			if (this.chkBox_SetLimit.Checked)
 			{
 				this.txtBox_UserLimit.Enabled = true;
 			}
@@ -256,8 +247,7 @@ namespace UserProvisioning.View
 
 		private void TextBox_Validating(object sender, CancelEventArgs e)
 		{
-			bool flag = !Validation.ValidateGroupNameText(this.txtBox_Asset.Text);
-			if (flag)
+			if (!Validation.ValidateGroupNameText(this.txtBox_Asset.Text))
 			{
 				MessageBox.Show("Please enter a valid details - name cannot contain \\//”[]:|<>+=;,?*@_", this.config.ReplicationName, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				// Cancelling keeps focus in the box until the name passes.
