@@ -248,8 +248,7 @@ namespace Telrelor.Scada.Replays
 
             // When several files match, the first one returned by the directory listing is used,
             // and that order is not guaranteed.
-            var settings = Export.ReadDataExportSettingsFromFile(dataexportFiles.FirstOrDefault());
-            return settings;
+            return Export.ReadDataExportSettingsFromFile(dataexportFiles.FirstOrDefault());
         }
 
         /// <summary>
@@ -291,8 +290,7 @@ namespace Telrelor.Scada.Replays
             catch (Exception) { }
 
             // Only bare names are returned, with no folder and no extension.
-            var list = chlFiles.Select(ch => Path.GetFileNameWithoutExtension(ch)).ToList();
-            return list;
+            return chlFiles.Select(ch => Path.GetFileNameWithoutExtension(ch)).ToList();
         }
     }
 }
